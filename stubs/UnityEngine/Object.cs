@@ -166,6 +166,7 @@ namespace UnityEngine
 		public T GetComponent<T> () where T : class { return _go.GetComponent<T>(); }
 		public T GetComponentInChildren<T> () where T : class { return _go.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T> () where T : class { return _go.GetComponentsInChildren<T>(); }
+		public T[] GetComponentsInChildren<T> (bool includeInactive) where T : class { return _go.GetComponentsInChildren<T>(includeInactive); }
 		public void SendMessage (string methodName) { _go.SendMessage(methodName); }
 	}
 

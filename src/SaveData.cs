@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public static class SaveData {
+		public static int GetInt (string key, int defaultValue) {
+				return PlayerPrefs.GetInt(key, defaultValue);
+		}
+
+		public static void SetInt (string key, int value) {
+				PlayerPrefs.SetInt(key, value);
+		}
+}

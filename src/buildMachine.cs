@@ -1,0 +1,50 @@
+using System.Collections;
+using UnityEngine;
+
+public class buildMachine : MonoBehaviour {
+		public string _partsCode;
+		public bool _rebuildSw;
+		public bool _isComplete;
+		private bool _building;
+
+		void Start () {
+				_rebuildSw = true;
+		}
+
+		void Update () {
+				if (_rebuildSw) {
+						_rebuildSw = false;
+						StartCoroutine(rebuild());
+				}
+		}
+
+		//the parts are put together from the code, four characters a part and a frame each
+		//(their meshes are the renderer's work)
+		IEnumerator rebuild () {
+				_isComplete = false;
+				_building = true;
+				commonVariables._fleezeControl++;
+				commonVariables._buildRefreshing++;
+				for (int i = 0; i < _partsCode.Length; i += 4) {
+						yield return null;
+				}
+				endBuild();
+				_isComplete = true;
+				rebuilt();
+		}
+
+		void endBuild () {
+				if (_building) {
+						_building = false;
+						commonVariables._buildRefreshing--;
+						commonVariables._fleezeControl--;
+				}
+		}
+
+		void OnDisable () {
+				endBuild();
+		}
+
+		protected virtual void rebuilt () {
+		}
+}

@@ -1,0 +1,5 @@
+public enum tmpRaceStatus {
+		START = 2,
+		PLAYING = 3,
+		FINALLY = 4
+}

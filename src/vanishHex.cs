@@ -1,0 +1,3 @@
+public static class vanishHex {
+		public static bool _forceHexEffect;
+}
