@@ -50,8 +50,8 @@ public class machineStatus : MonoBehaviour {
     public int _errBst;
     public int _errDam;
     public int _errOr;
-    public int[] _astRemaining = new int[2];
-    public int[] _astRemainingSub = new int[2];
+    public int[] _astRemaining = new int[3];
+    public int[] _astRemainingSub = new int[3];
     public bool[] _currentlyUsingAst = new bool[3];
 
     public bool _jkrEnabled;

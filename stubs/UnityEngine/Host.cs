@@ -166,6 +166,8 @@ namespace UnityEngine
 
 		internal static void requestScene (string name) { _pendingScene = name; }
 
+		// every object of the scene, active or not, in the order they were made
+		public static IEnumerable<GameObject> objects () { return sceneObjects(); }
 		internal static IEnumerable<GameObject> sceneObjects () {
 			foreach (GameObject g in _objects.ToArray()) if (!g._destroyed) yield return g;
 		}

@@ -13,7 +13,7 @@ using System.Reflection;
 [assembly: System.Reflection.AssemblyCompanyAttribute("BreakArts")]
 [assembly: System.Reflection.AssemblyConfigurationAttribute("Debug")]
 [assembly: System.Reflection.AssemblyFileVersionAttribute("1.0.0.0")]
-[assembly: System.Reflection.AssemblyInformationalVersionAttribute("1.0.0+d034d0d155c619f0b43ea05a97b503cedfdfd87c")]
+[assembly: System.Reflection.AssemblyInformationalVersionAttribute("1.0.0+7cf3426fbd322ae06cbc2d24d51b8ccafca3b435")]
 [assembly: System.Reflection.AssemblyProductAttribute("BreakArts")]
 [assembly: System.Reflection.AssemblyTitleAttribute("BreakArts")]
 [assembly: System.Reflection.AssemblyVersionAttribute("1.0.0.0")]

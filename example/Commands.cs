@@ -1,0 +1,154 @@
+// The example's commands (one a line), doing what the engine and the player would:
+//   scene NAME                     load a scene
+//   set Class.field V              set a static field (Class.field[i] for an array element),
+//   set Object:Component.field V   or a field of a component of a scene object
+//   frames N | seconds S           run the engine
+//   key NAME down|up               hold or release a key (KeyCode name)
+//   button NAME down|up            hold or release an input button ("boost(button)", "assist1", ...)
+//   mouse N down|up                hold or release a mouse button
+//   axis NAME VALUE                set an input axis
+//   click OBJECT METHOD            what a UI button does: SendMessage(METHOD) to the named object
+//   show                           print the text of every active UILabel
+//   print PATH                     print a static field or a component field
+using System;
+using System.Globalization;
+using System.Reflection;
+using UnityEngine;
+
+public static class Commands
+{
+	static bool _setUp;
+
+	public static void setUp () {
+		if (_setUp) return;
+		_setUp = true;
+		Prefabs.register();
+		Scenes.register();
+	}
+
+	public static void run (string line) {
+		setUp();
+		string[] w = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+		if (w.Length == 0 || w[0].StartsWith("#")) return;
+		switch (w[0]) {
+		case "scene": Host.loadScene(w[1]); break;
+		case "frames": Host.runFrames(int.Parse(w[1])); break;
+		case "seconds": Host.runSeconds(float.Parse(w[1], CultureInfo.InvariantCulture)); break;
+		case "key": Host.setKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1]), w[2] == "down"); break;
+		case "button": Host.setButton(w[1], w[2] == "down"); break;
+		case "mouse": Host.setMouseButton(int.Parse(w[1]), w[2] == "down"); break;
+		case "axis": Host.setAxis(w[1], float.Parse(w[2], CultureInfo.InvariantCulture)); break;
+		case "click":
+			GameObject g = find(w[1]);
+			if (g == null) Host.log.WriteLine("no object " + w[1]);
+			else g.SendMessage(w[2]);
+			break;
+		case "show":
+			foreach (UILabel l in labels()) Host.log.WriteLine(l.name + ": " + l.text);
+			break;
+		case "print": Host.log.WriteLine(w[1] + " = " + text(get(w[1]))); break;
+		case "set": set(w[1], w[2]); break;
+		default: Host.log.WriteLine("unknown command: " + w[0]); break;
+		}
+	}
+
+	static System.Collections.Generic.IEnumerable<UILabel> labels () {
+		foreach (GameObject g in Host.objects()) {
+			UILabel l = g.GetComponent<UILabel>();
+			if (l != null && g.activeInHierarchy) yield return l;
+		}
+	}
+
+	// an object of the scene by name, active or not
+	public static GameObject find (string name) {
+		GameObject found = GameObject.Find(name);
+		if (found != null) return found;
+		foreach (GameObject g in Host.objects()) if (g.name == name) return g;
+		return null;
+	}
+
+	static string text (object v) {
+		if (v is float f) return f.ToString("0.###", CultureInfo.InvariantCulture);
+		if (v is UnityEngine.Object o) return o == null ? "null" : o.name;
+		if (v is Array a) {
+			string[] parts = new string[a.Length];
+			int i = 0;
+			foreach (object e in a) parts[i++] = text(e);
+			return "[" + string.Join(", ", parts) + "]";
+		}
+		return v == null ? "null" : Convert.ToString(v, CultureInfo.InvariantCulture);
+	}
+
+	// PATH: Class.field[i] or Object:Component.field[i]
+	static object get (string path) {
+		object target;
+		MemberInfo m;
+		int[] index;
+		resolve(path, out target, out m, out index);
+		object v = m is FieldInfo fi ? fi.GetValue(target) : ((PropertyInfo)m).GetValue(target);
+		return index == null ? v : ((Array)v).GetValue(index);
+	}
+
+	static void set (string path, string value) {
+		object target;
+		MemberInfo m;
+		int[] index;
+		resolve(path, out target, out m, out index);
+		Type t = m is FieldInfo fi ? fi.FieldType : ((PropertyInfo)m).PropertyType;
+		if (index != null) {
+			Array a = (Array)(m is FieldInfo f2 ? f2.GetValue(target) : ((PropertyInfo)m).GetValue(target));
+			a.SetValue(parse(t.GetElementType(), value), index);
+		} else if (m is FieldInfo f3) {
+			f3.SetValue(target, parse(t, value));
+		} else {
+			((PropertyInfo)m).SetValue(target, parse(t, value));
+		}
+	}
+
+	static object parse (Type t, string v) {
+		if (t == typeof(string)) return v == "\"\"" ? string.Empty : v;
+		if (t.IsEnum) return Enum.Parse(t, v);
+		if (t == typeof(Vector3)) {
+			string[] p = v.Split(',');
+			return new Vector3(float.Parse(p[0], CultureInfo.InvariantCulture), float.Parse(p[1], CultureInfo.InvariantCulture), float.Parse(p[2], CultureInfo.InvariantCulture));
+		}
+		return Convert.ChangeType(v, t, CultureInfo.InvariantCulture);
+	}
+
+	static void resolve (string path, out object target, out MemberInfo member, out int[] index) {
+		index = null;
+		int b = path.IndexOf('[');
+		if (b >= 0) {
+			string[] ix = path.Substring(b + 1, path.Length - b - 2).Split(',');
+			index = Array.ConvertAll(ix, int.Parse);
+			path = path.Substring(0, b);
+		}
+		int dot = path.LastIndexOf('.');
+		string owner = path.Substring(0, dot), name = path.Substring(dot + 1);
+		Type type;
+		int colon = owner.IndexOf(':');
+		if (colon >= 0) {
+			GameObject g = find(owner.Substring(0, colon));
+			if (g == null) throw new ArgumentException("no object " + owner.Substring(0, colon));
+			type = findType(owner.Substring(colon + 1));
+			target = g.GetComponent(type);
+			if (target == null) throw new ArgumentException("no " + type.Name + " on " + g.name);
+		} else {
+			type = findType(owner);
+			target = null;
+		}
+		const BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
+		for (Type t = type; t != null; t = t.BaseType) {
+			member = (MemberInfo)t.GetField(name, all) ?? t.GetProperty(name, all);
+			if (member != null) return;
+		}
+		throw new ArgumentException("no member " + path);
+	}
+
+	static Type findType (string name) {
+		foreach (Assembly a in new[] { typeof(racingSystem).Assembly, typeof(GameObject).Assembly }) {
+			foreach (Type t in a.GetTypes()) if (t.Name == name) return t;
+		}
+		throw new ArgumentException("no class " + name);
+	}
+}
