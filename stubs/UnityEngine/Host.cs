@@ -35,7 +35,8 @@ namespace UnityEngine
 		static readonly List<KeyValuePair<Object, float>> _destroyQueue = new List<KeyValuePair<Object, float>>();
 		static readonly Dictionary<string, GameObject> _prefabs = new Dictionary<string, GameObject>();
 		static readonly Dictionary<string, Action> _scenes = new Dictionary<string, Action>();
-		static readonly Dictionary<string, MethodInfo> _methods = new Dictionary<string, MethodInfo>();
+		static readonly Dictionary<(Type, string, int), MethodInfo> _methods = new Dictionary<(Type, string, int), MethodInfo>();
+		static readonly List<Component> _components = new List<Component>();
 		static string _pendingScene;
 		static bool _building, _prefabBuilding;
 		static float _fixedAccum;
@@ -100,6 +101,7 @@ namespace UnityEngine
 				}
 			}
 			_objects.Clear();
+			_components.Clear();
 			_coroutines.Clear();
 		}
 
@@ -149,6 +151,7 @@ namespace UnityEngine
 				}
 			}
 			_objects.RemoveAll(g => g._destroyed);
+			_components.RemoveAll(c => c._destroyed);
 
 			if (_pendingScene != null) {
 				string s = _pendingScene;
@@ -172,18 +175,15 @@ namespace UnityEngine
 			foreach (GameObject g in _objects.ToArray()) if (!g._destroyed) yield return g;
 		}
 		static List<MonoBehaviour> behaviours () {
-			List<MonoBehaviour> res = new List<MonoBehaviour>();
-			foreach (GameObject g in _objects.ToArray()) {
-				if (g._destroyed) continue;
-				foreach (Component c in g._components.ToArray()) if (c is MonoBehaviour mb && !mb._destroyed) res.Add(mb);
-			}
+			List<MonoBehaviour> res = new List<MonoBehaviour>(_components.Count);
+			foreach (Component c in _components) if (c is MonoBehaviour mb && !mb._destroyed) res.Add(mb);
 			return res;
 		}
-		internal static IEnumerable<T> sceneComponents<T> () where T : Component {
-			foreach (GameObject g in _objects.ToArray()) {
-				if (g._destroyed || !g.activeInHierarchy) continue;
-				foreach (Component c in g._components.ToArray()) if (c is T t && !c._destroyed) yield return t;
-			}
+		// the components of type T on active objects of the scene
+		internal static List<T> sceneComponents<T> () where T : Component {
+			List<T> res = new List<T>();
+			foreach (Component c in _components) if (c is T t && !c._destroyed && c.gameObject.activeInHierarchy) res.Add(t);
+			return res;
 		}
 
 		// sends a message to every script of the scene (Photon callbacks, OnApplicationQuit)
@@ -223,6 +223,7 @@ namespace UnityEngine
 
 		internal static void componentAdded (Component c) {
 			GameObject g = c.gameObject;
+			if (g._inScene) _components.Add(c);
 			if (!_building && g._inScene && g.activeInHierarchy && c is MonoBehaviour) wake(g);
 		}
 
@@ -352,7 +353,7 @@ namespace UnityEngine
 
 		// ---- calling scripts ------------------------------------------------------------------
 		static MethodInfo find (Type t, string name, int argc) {
-			string key = t.FullName + ":" + name + ":" + argc;
+			(Type, string, int) key = (t, name, argc);
 			MethodInfo m;
 			if (_methods.TryGetValue(key, out m)) return m;
 			for (Type x = t; x != null && m == null; x = x.BaseType) {
@@ -431,6 +432,7 @@ namespace UnityEngine
 				Component n = (Component)Activator.CreateInstance(c.GetType(), true);
 				n._go = g;
 				g._components.Add(n);
+				if (g._inScene) _components.Add(n);
 				map[c] = n;
 				pairs.Add(new KeyValuePair<Component, Component>(c, n));
 			}

@@ -103,18 +103,34 @@ namespace UnityEngine
 			return i;
 		}
 
+		static List<Collider> _castCols;
+		static int _castFrame = -1, _castStep, _steps;
+
 		internal static void step (float dt) {
+			_steps++;
 			foreach (Rigidbody r in Host.sceneComponents<Rigidbody>()) r.integrate(dt);
 
 			List<Collider> cols = new List<Collider>();
 			foreach (Collider c in Host.sceneComponents<Collider>()) if (c.enabled) cols.Add(c);
+			int n = cols.Count;
+			Rigidbody[] bodies = new Rigidbody[n];
+			Vector3[] centers = new Vector3[n];
+			float[] radii = new float[n];
+			for (int i = 0; i < n; i++) {
+				bodies[i] = cols[i].attachedRigidbody;
+				centers[i] = cols[i].transform.position;
+				radii[i] = cols[i].worldRadius;
+			}
 			HashSet<long> now = new HashSet<long>();
-			for (int i = 0; i < cols.Count; i++) {
-				for (int j = i + 1; j < cols.Count; j++) {
+			for (int i = 0; i < n; i++) {
+				if (bodies[i] == null) continue;
+				for (int j = 0; j < n; j++) {
+					if (j == i || bodies[j] != null && j < i) continue;
 					Collider a = cols[i], b = cols[j];
-					Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
-					if (ra == null && rb == null || ra == rb) continue;
-					if (Vector3.Distance(a.transform.position, b.transform.position) > a.worldRadius + b.worldRadius) continue;
+					Rigidbody ra = bodies[i], rb = bodies[j];
+					if (ra == rb) continue;
+					float r = radii[i] + radii[j];
+					if ((centers[i] - centers[j]).sqrMagnitude > r * r) continue;
 					long key = (long)Math.Min(id(a), id(b)) << 32 | (uint)Math.Max(id(a), id(b));
 					now.Add(key);
 					if (_touching.Contains(key)) continue;
@@ -155,8 +171,13 @@ namespace UnityEngine
 			hitInfo = new RaycastHit();
 			Vector3 d = direction.normalized;
 			float best = float.MaxValue;
-			foreach (Collider c in Host.sceneComponents<Collider>()) {
-				if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
+			if (_castFrame != Host.frameCount || _castStep != _steps) {
+				_castFrame = Host.frameCount;
+				_castStep = _steps;
+				_castCols = Host.sceneComponents<Collider>();
+			}
+			foreach (Collider c in _castCols) {
+				if (c._destroyed || !c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
 				float r = c.worldRadius + radius;
 				Vector3 oc = origin - c.transform.position;
 				float cc = oc.sqrMagnitude - r * r;
