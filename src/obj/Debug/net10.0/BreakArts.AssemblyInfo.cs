@@ -13,7 +13,7 @@ using System.Reflection;
 [assembly: System.Reflection.AssemblyCompanyAttribute("BreakArts")]
 [assembly: System.Reflection.AssemblyConfigurationAttribute("Debug")]
 [assembly: System.Reflection.AssemblyFileVersionAttribute("1.0.0.0")]
-[assembly: System.Reflection.AssemblyInformationalVersionAttribute("1.0.0+0af31c8d5f971dbde673ed5798fdc785d612de84")]
+[assembly: System.Reflection.AssemblyInformationalVersionAttribute("1.0.0+dabfcf128fe3f7a3ca658d221fec2b987e95e07a")]
 [assembly: System.Reflection.AssemblyProductAttribute("BreakArts")]
 [assembly: System.Reflection.AssemblyTitleAttribute("BreakArts")]
 [assembly: System.Reflection.AssemblyVersionAttribute("1.0.0.0")]
