@@ -117,7 +117,7 @@ public static class Prefabs
 		sm._wepR = ps._wepR = wr;
 
 		assist(g, 1, 0, "CANNON", 3, 6f, 6000f, 20f, 0f, "assist_cannon");
-		assist(g, 2, 1, "AUTO DRIVE", 1, 10f, 0f, 0f, 120f, string.Empty);
+		assist(g, 2, 1, "AUTO DRIVE", 1, 5f, 0f, 0f, 120f, string.Empty);
 		assist(g, 3, 3, "GRAVITY LASER", 1, 20f, 0f, 0f, 0f, string.Empty);
 
 		Build.fill(g, "_lockTarget", "_lockTargetBehind", "_lastTarget", "_assist");
@@ -139,7 +139,7 @@ public static class Prefabs
 		ws._wepUsage = 10f;
 		ws._wepTimeBase = 2f;
 		ws._wepSizeBase = 1f;
-		ws._wepBulletWeightBase = 10f;
+		ws._wepBulletWeightBase = 3f;
 		ws._wepWeight = 1500f;
 		ws._wepLockonable = true;
 		w.AddComponent<autoWeaponControl>();
