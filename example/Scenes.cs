@@ -39,7 +39,7 @@ public static class Scenes
 		}
 		int chk = int.Parse(singleData._courseData[course, 1]);
 		for (int k = 1; k <= chk; k++) {
-			Build.sphere(Build.at("chkPoint" + k, onCourse(tau * k / chk, courseRadius, 3f)), 40f, true, Prefabs.chkPointLayer);
+			Build.sphere(Build.at("chkPoint" + k, onCourse(tau * k / chk, courseRadius, 3f)), 70f, true, Prefabs.chkPointLayer);
 		}
 		for (int i = 0; i < 36; i++) {
 			float a = tau * i / 36;

@@ -373,9 +373,11 @@ public class racingSystem : MonoBehaviour
 							{
 									_n3time = _n2time;
 									_ranks[2] = _ranks[1];
+									_n3point = _n2point;
 							
 									_n2time = _n1time;
 									_ranks[1] = _ranks[0];
+									if(_ranks[1] != 9) _n2point = 99;
 							
 									_ranks[0] = i;
 									_n1time = commonVariables._timePlayer[i,0];
@@ -440,6 +442,7 @@ public class racingSystem : MonoBehaviour
 													if(commonVariables._endDistance[_ranks[1]] > commonVariables._endDistance[j])
 													{
 															Debug.Log("２位を３位にして格納");
+															_n3point = _n2point;
 															_n2point = _maxRunningPos[j];
 															_ranks[2] = _ranks[1];
 															_ranks[1] = j;
@@ -454,6 +457,7 @@ public class racingSystem : MonoBehaviour
 											else
 											{
 													Debug.Log("そもそもchkptの到達で負けている");
+													_n3point = _n2point;
 													_n2point = _maxRunningPos[j];
 													_ranks[2] = _ranks[1];
 													_ranks[1] = j;
@@ -463,6 +467,7 @@ public class racingSystem : MonoBehaviour
 									else if(commonVariables._lapPlayer[j] > commonVariables._lapPlayer[_ranks[1]])
 									{
 											Debug.Log("rank calc 2 #3: " + j);
+											_n3point = _n2point;
 											_n2point = _maxRunningPos[j];
 											_ranks[2] = _ranks[1];
 											_ranks[1] = j;

@@ -8,7 +8,7 @@ using Xunit;
 static class Game
 {
 	static Game () {
-		Host.log = TextWriter.Null;
+		Host.log = System.Environment.GetEnvironmentVariable("GAME_LOG") != null ? System.Console.Out : TextWriter.Null;
 	}
 
 	public static void run (params string[] lines) {
