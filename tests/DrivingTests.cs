@@ -1,0 +1,121 @@
+using UnityEngine;
+using Xunit;
+
+public class DrivingTests
+{
+	static GameObject soloRace () {
+		Game.race(1, 1, 3);
+		Assert.True(Game.until(2, 10f));
+		return commonVariables._myPlayer;
+	}
+
+	[Fact]
+	public void playerAcceleratesSteersAndBrakesFromInput () {
+		playerParameter._acvMaxSpeed = 0f;
+		Rigidbody r = soloRace().GetComponent<Rigidbody>();
+		Game.run("seconds 1");
+		float v = r.velocity.magnitude;
+		Assert.True(v > 20f);
+		Assert.Equal(commonVariables._currentVelocity, playerParameter._acvMaxSpeed, 2);
+
+		Game.run("key D down", "seconds 0.3", "key D up");
+		float right = r.angularVelocity.y;
+		Assert.True(right > 0f);
+		Game.run("key A down", "seconds 0.3", "key A up");
+		Assert.True(r.angularVelocity.y < right);
+
+		Game.run("seconds 1");
+		v = r.velocity.magnitude;
+		Game.run("key S down", "seconds 0.5", "key S up");
+		Assert.True(r.velocity.magnitude < v - 5f);
+		Game.noExceptions();
+	}
+
+	[Fact]
+	public void boostsSpendEnergyThatComesBack () {
+		GameObject me = soloRace();
+		Rigidbody r = me.GetComponent<Rigidbody>();
+		Game.run("seconds 1");
+		float v = r.velocity.magnitude;
+		Game.run("key W down", "seconds 1");
+		Assert.True(commonVariables._enabledBst);
+		Assert.True(playerParameter._currentEnergy < 300f);
+		Assert.True(r.velocity.magnitude > v + 10f);
+		Game.run("key W up", "seconds 1");
+		float e = playerParameter._currentEnergy;
+		Game.run("seconds 1");
+		Assert.True(playerParameter._currentEnergy > e + 50f);
+
+		// side boost to the right
+		Game.run("seconds 3");
+		e = playerParameter._currentEnergy;
+		Vector3 side = me.transform.InverseTransformDirection(r.velocity);
+		Game.run("key D down", "button sideBoost(button) down", "frames 3", "button sideBoost(button) up", "key D up");
+		Assert.True(me.transform.InverseTransformDirection(r.velocity).x > side.x + 5f);
+		Assert.True(playerParameter._currentEnergy < e);
+		Game.noExceptions();
+	}
+
+	[Fact]
+	public void overrideFromAFullGaugeAndAboutFace () {
+		GameObject me = soloRace();
+		playerParameter._currentOrGage = 100f;
+		Game.run("button override down", "frames 1", "button override up");
+		Assert.True(commonVariables._preOverride);
+		Game.run("seconds 1.3");
+		Assert.True(commonVariables._enabledOverride);
+		float e = playerParameter._currentEnergy;
+		Game.run("key W down", "seconds 1", "key W up");
+		Assert.True(commonVariables._enabledBst);
+		Assert.True(playerParameter._currentEnergy >= e);
+		Game.run("seconds 8");
+		Assert.False(commonVariables._enabledOverride);
+		Assert.InRange(playerParameter._currentOrGage, 0f, 2f);
+
+		Game.run("button backDrive down", "frames 1", "button backDrive up", "seconds 1.5");
+		Assert.True(commonVariables._isTurned);
+		Assert.True(me.GetComponent<movingPlayer>()._backCam.activeSelf);
+		Game.run("button backDrive down", "frames 1", "button backDrive up", "seconds 1.5");
+		Assert.False(commonVariables._isTurned);
+		Game.noExceptions();
+	}
+
+	[Fact]
+	public void cpuFollowsTheCoursePointsAndIsPutBackWhenLost () {
+		Game.race(1, 2, 3);
+		Game.run("key S down");
+		Assert.True(Game.until(2, 10f));
+		Game.run("seconds 12");
+		GameObject cpu = commonVariables._otherPlayers[1];
+		Assert.True(cpu.GetComponent<chkPointReceiver>()._currentPos >= 3);
+		Vector3 p = cpu.transform.position;
+		Assert.InRange(p.x * p.x + p.z * p.z, 250f * 250f, 350f * 350f);
+
+		autoCruise ac = cpu.GetComponent<autoCruise>();
+		cpu.transform.position = new Vector3(3000f, 3f, 3000f);
+		Game.run("frames 1");
+		Assert.Equal(ac._lastTarget.position + new Vector3(0f, 10f, 0f), cpu.transform.position);
+		Assert.Equal(Vector3.zero, cpu.GetComponent<Rigidbody>().velocity);
+
+		// the player asks to be put back with "return"
+		vanishHex._forceHexEffect = false;
+		Game.run("button return down", "frames 1", "button return up");
+		Assert.True(vanishHex._forceHexEffect);
+		Assert.Equal(commonVariables._myPlayer.GetComponent<autoCruise>()._lastTarget.position.y + 10f, commonVariables._myPlayer.transform.position.y, 2);
+		Game.run("key S up");
+		Game.noExceptions();
+	}
+
+	[Fact]
+	public void machineValuesAreBackedUpForMainAndSub () {
+		machineStatus s = soloRace().GetComponent<machineStatus>();
+		Assert.Equal(playerParameter._thrust, s._rsParamBackupMain[16]);
+		Assert.Equal(playerParameter._thrust, s._rsParamBackupSub[16]);
+		Assert.Equal(s._maxHealth, s._currentHealth);
+		s._thrust = 1f;
+		s._lockonRange = 1f;
+		s.getBackupStatus(true);
+		Assert.Equal(playerParameter._thrust, s._thrust);
+		Assert.Equal(playerParameter._lockonRange, s._lockonRange);
+	}
+}
