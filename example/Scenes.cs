@@ -74,6 +74,9 @@ public static class Scenes
 		racingUI hud = Build.obj("hud").AddComponent<racingUI>();
 		hud._countLabel = Build.label("countLabel", hud.transform);
 		hud._mesLabel = Build.label("mesLabel", hud.transform);
+		hud._moreInfo = Build.obj("moreInfo", hud.transform, false);
+		hud._moreInfo.AddComponent<moreInfomationAstUI>();
+		Build.fill(hud.gameObject);
 
 		racingTutorial tut = Build.obj("tutorial").AddComponent<racingTutorial>();
 		tut._tutorialRoot = Build.obj("tutorialRoot", tut.transform, false);

@@ -7,6 +7,9 @@ public class racingUI : MonoBehaviour {
 
 		public UILabel _countLabel;
 		public UILabel _mesLabel;
+		//the locked target's status (moreInfomationAstUI)
+		public GameObject _moreInfo;
+		private GameObject _moreInfoTarget;
 		private float _timer;
 		private float _mesTimer;
 
@@ -31,6 +34,12 @@ public class racingUI : MonoBehaviour {
 								_timer = 0f;
 								commonVariables._cv_raceStatus = 4;
 						}
+				}
+
+				if (commonVariables._lockTarget != _moreInfoTarget) {
+						_moreInfoTarget = commonVariables._lockTarget;
+						_moreInfo.SetActive(false);
+						_moreInfo.SetActive(_moreInfoTarget != null);
 				}
 
 				if (_mesNumber == 1) {

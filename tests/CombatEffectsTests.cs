@@ -1,0 +1,87 @@
+using UnityEngine;
+using Xunit;
+
+public class CombatEffectsTests
+{
+	static GameObject[] duel (float gap) {
+		Game.race(1, 2, 3);
+		Game.run("key S down");
+		Assert.True(Game.until(2, 10f));
+		GameObject me = commonVariables._myPlayer, cpu = commonVariables._otherPlayers[1];
+		hold(me, new Vector3(300f, 3f, 0f));
+		hold(cpu, new Vector3(300f, 3f, gap));
+		return new[] { me, cpu };
+	}
+
+	static void hold (GameObject g, Vector3 pos) {
+		Rigidbody r = g.GetComponent<Rigidbody>();
+		r.isKinematic = true;
+		r.velocity = Vector3.zero;
+		g.transform.position = pos;
+		g.transform.rotation = Quaternion.identity;
+	}
+
+	static GameObject spawn (string path, Vector3 pos) {
+		return Object.Instantiate(Resources.Load(path), pos, Quaternion.identity) as GameObject;
+	}
+
+	[Fact]
+	public void aShotVanishesOnTheGroundAndItsBlastSlowsMachines () {
+		GameObject[] m = duel(60f);
+		GameObject shot = spawn("models/bullets/bullet02", new Vector3(300f, 0f, 30f));
+		shot.transform.rotation = Quaternion.LookRotation(Vector3.down, Vector3.forward);
+		bulletSystem b = shot.GetComponent<bulletSystem>();
+		b._startVec = new Vector3(0f, -50f, 0f);
+		b._deathTime = 3f;
+		b.initBullet();
+		m[1].GetComponent<Rigidbody>().velocity = new Vector3(0f, 0f, 100f);
+		Game.run("seconds 0.2");
+		Assert.True(shot == null);
+		GameObject blast = GameObject.Find("bombEffect(Clone)");
+		Assert.NotNull(blast);
+		bombSystem bs = blast.GetComponent<bombSystem>();
+		Assert.Equal(10f, bs._bombRadius);
+		Assert.Equal(1, bs._meshExp.explodeCount);
+
+		// a wider blast slows both machines once, by its force
+		bs = spawn("effects/bomb", new Vector3(300f, 3f, 30f)).GetComponent<bombSystem>();
+		bs._bombForce = 0.5f;
+		bs._bombRadius = 40f;
+		Game.run("frames 10");
+		Assert.Equal(50f, m[1].GetComponent<Rigidbody>().velocity.z, 2);
+		Game.noExceptions();
+	}
+
+	[Fact]
+	public void aBlastHurtsLessFartherAway () {
+		GameObject[] m = duel(40f);
+		nonHitBombSystem n = spawn("models/bullets/assist_cannon", new Vector3(300f, 3f, 80f)).GetComponent<nonHitBombSystem>();
+		n._pow = 6000f;
+		n._isMine = true;
+		n._explode = true;
+		Game.run("frames 3");
+		machineStatus cpu = m[1].GetComponent<machineStatus>(), me = m[0].GetComponent<machineStatus>();
+		Assert.Equal(cpu._maxHealth - 3000, cpu._currentHealth);
+		Assert.Equal(me._maxHealth - 0, me._currentHealth);
+		Assert.True(commonVariables._uiHit);
+		Assert.True(n._mainBomb.activeSelf);
+		Game.run("seconds 6");
+		Assert.True(n == null);
+		Game.noExceptions();
+	}
+
+	[Fact]
+	public void theLockedTargetsStatusShows () {
+		GameObject[] m = duel(150f);
+		m[1].GetComponent<machineStatus>()._currentHealth = 5000;
+		Game.run("seconds 0.6");
+		GameObject panel = Game.find("moreInfo");
+		Assert.True(panel.activeSelf);
+		moreInfomationAstUI ui = panel.GetComponent<moreInfomationAstUI>();
+		Assert.Equal(0.25f, ui._shield.fillAmount, 2);
+		hold(m[1], new Vector3(300f, 3f, 450f));
+		Game.run("seconds 0.6");
+		Assert.False(panel.activeSelf);
+		Game.noExceptions();
+	}
+}
