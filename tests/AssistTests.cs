@@ -1,0 +1,117 @@
+using UnityEngine;
+using Xunit;
+
+public class AssistTests
+{
+	static GameObject[] duel (float gap) {
+		Game.race(1, 2, 3);
+		Game.run("key S down");
+		Assert.True(Game.until(2, 10f));
+		GameObject me = commonVariables._myPlayer, cpu = commonVariables._otherPlayers[1];
+		hold(me, new Vector3(300f, 3f, 0f));
+		hold(cpu, new Vector3(300f, 3f, gap));
+		return new[] { me, cpu };
+	}
+
+	static void hold (GameObject g, Vector3 pos) {
+		Rigidbody r = g.GetComponent<Rigidbody>();
+		r.isKinematic = true;
+		r.velocity = Vector3.zero;
+		g.transform.position = pos;
+		g.transform.rotation = Quaternion.identity;
+	}
+
+	static void press (int key) {
+		Game.run("button assist" + key + " down", "frames 1", "button assist" + key + " up");
+	}
+
+	static assistSystem module (GameObject g, int key) {
+		return g.transform.Find("assist" + key).GetComponent<assistSystem>();
+	}
+
+	[Fact]
+	public void theCannonFiresAfterItsReloadAndCountsDown () {
+		GameObject[] m = duel(150f);
+		Assert.Equal(new[] { "CANNON", "AUTO DRIVE", "GRAVITY LASER" }, commonVariables._astNames);
+		press(1);
+		Assert.Equal(3, commonVariables._astRemanings[0]);
+		Game.run("seconds 6");
+		Assert.Equal(100, commonVariables._astReloading[0]);
+		press(1);
+		Assert.Equal(2, commonVariables._astRemanings[0]);
+		Assert.NotNull(GameObject.Find("assist_cannon(Clone)"));
+		Assert.Equal(1, module(m[0], 1)._anim.GetInteger("act"));
+		Game.run("frames 1");
+		Assert.True(commonVariables._astReloading[0] < 5);
+		Game.noExceptions();
+	}
+
+	[Fact]
+	public void autoDriveTakesTheWheelForItsTime () {
+		GameObject[] m = duel(150f);
+		module(m[0], 2)._val03 = 1f;
+		Game.run("seconds 5");
+		press(2);
+		Assert.False(m[0].GetComponent<movingPlayer>().enabled);
+		Assert.True(m[0].GetComponent<autoCruise>()._enebledAutocruise);
+		Assert.True(m[0].GetComponent<machineStatus>()._currentyAutoDrive);
+		Assert.Equal(0, commonVariables._astRemanings[1]);
+		Game.run("seconds 1.1");
+		Assert.True(m[0].GetComponent<movingPlayer>().enabled);
+		Assert.False(m[0].GetComponent<autoCruise>()._enebledAutocruise);
+		Assert.Equal(0f, commonVariables._astAutoDriveRemaining);
+		Game.noExceptions();
+	}
+
+	[Fact]
+	public void selfDestructBlastsEveryoneNear () {
+		GameObject[] m = duel(40f);
+		assistSystem a = module(m[0], 1);
+		a._type = 2;
+		a._bulletName = "assist_selfdestruct";
+		Vector3 at = a._fireMouse.transform.position;
+		Game.run("seconds 6");
+		press(1);
+		Game.run("frames 3");
+		foreach (GameObject g in m) {
+			machineStatus s = g.GetComponent<machineStatus>();
+			float d = Vector3.Distance(at, g.transform.position);
+			Assert.Equal(s._maxHealth - Mathf.RoundToInt(6000f * (1f - d / 80f)), s._currentHealth);
+		}
+		Game.noExceptions();
+	}
+
+	[Fact]
+	public void theGravityLaserHitsTheMachineInItsLineOnce () {
+		GameObject[] m = duel(150f);
+		assistSystem a = module(m[0], 3);
+		machineStatus cpu = m[1].GetComponent<machineStatus>();
+		Game.run("seconds 20");
+		press(3);
+		Assert.Equal(0, commonVariables._astRemanings[2]);
+		Game.run("seconds 3.1");
+		Assert.True(a._chargeEffects.activeSelf);
+		Assert.Equal(cpu._maxHealth, cpu._currentHealth);
+		Game.run("seconds 2");
+		Assert.True(a._laserEffects.activeSelf);
+		Game.run("seconds 3");
+		Assert.Equal(cpu._maxHealth - 10000, cpu._currentHealth);
+		Game.run("seconds 2.1");
+		Assert.False(a._laserEffects.activeSelf);
+		Game.noExceptions();
+	}
+
+	[Fact]
+	public void aCpuFiresItsCannonAtAMachineFarAhead () {
+		GameObject[] m = duel(-150f);
+		hold(m[0], new Vector3(300f, 3f, 520f));
+		hold(m[1], new Vector3(300f, 3f, 0f));
+		m[1].GetComponent<autoCruise>()._enebledAutocruise = false;
+		machineStatus cpu = m[1].GetComponent<machineStatus>();
+		cpu._enabledBst = false;
+		Game.run("seconds 7");
+		Assert.Equal(2, cpu._astRemaining[0]);
+		Assert.NotNull(GameObject.Find("assist_cannon(Clone)"));
+		Game.noExceptions();
+	}
+}
