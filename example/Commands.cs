@@ -79,30 +79,34 @@ public static class Commands
 		return v == null ? "null" : Convert.ToString(v, CultureInfo.InvariantCulture);
 	}
 
-	// PATH: Class.field[i] or Object:Component.field[i]
+	// PATH: Class.member[.member...] or Object:Component.member[.member...]; the last step may take an
+	// index ([i] or [i,j]) or, on a dictionary, be a key
 	static object get (string path) {
-		object target;
-		MemberInfo m;
+		object holder;
+		string last;
 		int[] index;
-		resolve(path, out target, out m, out index);
-		object v = m is FieldInfo fi ? fi.GetValue(target) : ((PropertyInfo)m).GetValue(target);
+		walk(path, out holder, out last, out index);
+		object v = read(holder, last);
 		return index == null ? v : ((Array)v).GetValue(index);
 	}
 
 	static void set (string path, string value) {
-		object target;
-		MemberInfo m;
+		object holder;
+		string last;
 		int[] index;
-		resolve(path, out target, out m, out index);
-		Type t = m is FieldInfo fi ? fi.FieldType : ((PropertyInfo)m).PropertyType;
-		if (index != null) {
-			Array a = (Array)(m is FieldInfo f2 ? f2.GetValue(target) : ((PropertyInfo)m).GetValue(target));
-			a.SetValue(parse(t.GetElementType(), value), index);
-		} else if (m is FieldInfo f3) {
-			f3.SetValue(target, parse(t, value));
-		} else {
-			((PropertyInfo)m).SetValue(target, parse(t, value));
+		walk(path, out holder, out last, out index);
+		if (holder is System.Collections.IDictionary d && member(holder, last) == null) {
+			bool b;
+			int i;
+			d[last] = bool.TryParse(value, out b) ? (object)b : int.TryParse(value, out i) ? (object)i : value;
+			return;
 		}
+		MemberInfo m = member(holder, last);
+		Type t = m is FieldInfo fi ? fi.FieldType : ((PropertyInfo)m).PropertyType;
+		object target = holder is Type ? null : holder;
+		if (index != null) ((Array)read(holder, last)).SetValue(parse(t.GetElementType(), value), index);
+		else if (m is FieldInfo f) f.SetValue(target, parse(t, value));
+		else ((PropertyInfo)m).SetValue(target, parse(t, value));
 	}
 
 	static object parse (Type t, string v) {
@@ -115,34 +119,44 @@ public static class Commands
 		return Convert.ChangeType(v, t, CultureInfo.InvariantCulture);
 	}
 
-	static void resolve (string path, out object target, out MemberInfo member, out int[] index) {
+	static void walk (string path, out object holder, out string last, out int[] index) {
 		index = null;
 		int b = path.IndexOf('[');
 		if (b >= 0) {
-			string[] ix = path.Substring(b + 1, path.Length - b - 2).Split(',');
-			index = Array.ConvertAll(ix, int.Parse);
+			index = Array.ConvertAll(path.Substring(b + 1, path.Length - b - 2).Split(','), int.Parse);
 			path = path.Substring(0, b);
 		}
-		int dot = path.LastIndexOf('.');
-		string owner = path.Substring(0, dot), name = path.Substring(dot + 1);
-		Type type;
-		int colon = owner.IndexOf(':');
+		string[] steps = path.Split('.');
+		int colon = steps[0].IndexOf(':');
 		if (colon >= 0) {
-			GameObject g = find(owner.Substring(0, colon));
-			if (g == null) throw new ArgumentException("no object " + owner.Substring(0, colon));
-			type = findType(owner.Substring(colon + 1));
-			target = g.GetComponent(type);
-			if (target == null) throw new ArgumentException("no " + type.Name + " on " + g.name);
+			GameObject g = find(steps[0].Substring(0, colon));
+			if (g == null) throw new ArgumentException("no object " + steps[0].Substring(0, colon));
+			Type type = findType(steps[0].Substring(colon + 1));
+			holder = g.GetComponent(type);
+			if (holder == null) throw new ArgumentException("no " + type.Name + " on " + g.name);
 		} else {
-			type = findType(owner);
-			target = null;
+			holder = findType(steps[0]);
 		}
+		for (int i = 1; i < steps.Length - 1; i++) holder = read(holder, steps[i]);
+		last = steps[steps.Length - 1];
+	}
+
+	static MemberInfo member (object holder, string name) {
 		const BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
-		for (Type t = type; t != null; t = t.BaseType) {
-			member = (MemberInfo)t.GetField(name, all) ?? t.GetProperty(name, all);
-			if (member != null) return;
+		for (Type t = holder as Type ?? holder.GetType(); t != null; t = t.BaseType) {
+			MemberInfo m = (MemberInfo)t.GetField(name, all) ?? t.GetProperty(name, all);
+			if (m != null) return m;
 		}
-		throw new ArgumentException("no member " + path);
+		return null;
+	}
+
+	static object read (object holder, string name) {
+		MemberInfo m = member(holder, name);
+		object target = holder is Type ? null : holder;
+		if (m is FieldInfo f) return f.GetValue(target);
+		if (m is PropertyInfo p) return p.GetValue(target);
+		if (holder is System.Collections.IDictionary d) return d[name];
+		throw new ArgumentException("no member " + name);
 	}
 
 	static Type findType (string name) {

@@ -1,7 +1,8 @@
 // Stand-in for Photon PUN (a game's server, not rebuilt). Offline mode as PUN has it: RPCs to all or to
 // the local player run locally, to others go nowhere. Not offline: a room that holds the local player
 // alone, so the online code paths of the scripts run (custom properties, Instantiate,
-// InstantiateSceneObject, RPCs by method name to the [PunRPC] methods of the view's object).
+// InstantiateSceneObject, RPCs by method name to the [PunRPC] methods of the view's object). The host may
+// seat other players in the room (join/leave): their properties are what their clients would send.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -45,8 +46,32 @@ public static class PhotonNetwork
 	public static bool offlineMode;
 	public static PhotonPlayer player = new PhotonPlayer(1);
 	public static Room room = new Room();
-	public static PhotonPlayer[] playerList { get { return new PhotonPlayer[] { player }; } }
+	static readonly List<PhotonPlayer> _others = new List<PhotonPlayer>();
+	public static PhotonPlayer[] playerList {
+		get {
+			List<PhotonPlayer> all = new List<PhotonPlayer> { player };
+			all.AddRange(_others);
+			return all.ToArray();
+		}
+	}
+	// the local player entered the room first
 	public static bool isMasterClient { get { return true; } }
+
+	// the host seats another client's player in the room, or takes it out (PUN then tells every script)
+	public static PhotonPlayer join (string nickName) {
+		PhotonPlayer p = new PhotonPlayer(_others.Count + 2);
+		p.NickName = nickName;
+		_others.Add(p);
+		return p;
+	}
+	public static void leave (PhotonPlayer p) {
+		_others.Remove(p);
+		Host.broadcast("OnPhotonPlayerDisconnected", p);
+	}
+	internal static PhotonPlayer find (int id) {
+		foreach (PhotonPlayer p in playerList) if (p.ID == id) return p;
+		return null;
+	}
 
 	public static GameObject Instantiate (string prefabName, Vector3 position, Quaternion rotation, int group) {
 		return instantiate(prefabName, position, rotation, player.ID);
@@ -76,7 +101,7 @@ public class PhotonView : MonoBehaviour
 	public int ownerId;
 
 	public bool isSceneView { get { return ownerId == 0; } }
-	public PhotonPlayer owner { get { return ownerId == PhotonNetwork.player.ID ? PhotonNetwork.player : null; } }
+	public PhotonPlayer owner { get { return PhotonNetwork.find(ownerId); } }
 	public bool isMine { get { return ownerId == PhotonNetwork.player.ID || ownerId == 0 && PhotonNetwork.isMasterClient; } }
 
 	public void RPC (string methodName, PhotonTargets target, params object[] parameters) {
@@ -84,7 +109,8 @@ public class PhotonView : MonoBehaviour
 		execute(methodName, parameters);
 	}
 	public void RPC (string methodName, PhotonPlayer targetPlayer, params object[] parameters) {
-		if (targetPlayer == PhotonNetwork.player) execute(methodName, parameters);
+		if (targetPlayer == null) Debug.LogError("RPC can't be sent to target PhotonPlayer being null! Did not send \"" + methodName + "\" call.");
+		else if (targetPlayer == PhotonNetwork.player) execute(methodName, parameters);
 	}
 
 	void execute (string methodName, object[] parameters) {
