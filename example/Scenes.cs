@@ -131,6 +131,8 @@ public static class Scenes
 	static void machineBuilder () {
 		GameObject g = Build.obj("builder");
 		machineBuilderUI b = g.AddComponent<machineBuilderUI>();
+		// the scene holds an alert flag for each of the fourteen alert texts
+		b._alertList = new bool[14];
 
 		GameObject machine = Build.obj("machine");
 		machineDesign d = machine.AddComponent<machineDesign>();

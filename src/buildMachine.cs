@@ -36,11 +36,17 @@ public class buildMachine : MonoBehaviour {
 		void endBuild () {
 				if (_building) {
 						_building = false;
-						commonVariables._buildRefreshing--;
-						commonVariables._fleezeControl--;
+						//a scene change may have set the counts back already
+						if (commonVariables._buildRefreshing > 0) {
+								commonVariables._buildRefreshing--;
+						}
+						if (commonVariables._fleezeControl > 0) {
+								commonVariables._fleezeControl--;
+						}
 				}
 		}
 
+		//a build that stops half way ends here
 		void OnDisable () {
 				endBuild();
 		}

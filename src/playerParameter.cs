@@ -161,7 +161,7 @@ public static class playerParameter {
 				_colorSub = "#F8F8F8";
 
 				_maxWeight = 12000f;
-				_currentWeight = 10000f;
+				_currentWeight = 9000f;
 				_maxHealth = 20000;
 				_currentHealth = 20000;
 				_maxEnergy = 500f;
@@ -185,6 +185,9 @@ public static class playerParameter {
 				_wHomingType = 0;
 				_wBasePow = 1000f;
 				_wPowCoe = 0f;
+				_wPow = 1000f;
+				_wFireUsage = 100f;
+				_wFireHeat = 50f;
 				_wBaseSpd = 200f;
 				_wSpdCoe = 0f;
 				_wGeneration = 100f;

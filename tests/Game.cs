@@ -38,6 +38,7 @@ static class Game
 		commonVariables._currentRacingPlayerNumbers = players;
 		commonVariables._maxLap = laps;
 		commonVariables._showRacingTutorial = false;
+		config._keepSecret = true;
 		commonVariables._fleezeControl = 0;
 		commonVariables._buildRefreshing = 0;
 		run("scene raceC0" + course);

@@ -22,6 +22,7 @@ public class OnlineTests
 		commonVariables._courseNumbers = new[] { 6, 1, 2 };
 		commonVariables._cpuUsing = new[] { "", "", "CPU07", "", "", "" };
 		commonVariables._showRacingTutorial = false;
+		config._keepSecret = true;
 		commonVariables._fleezeControl = 0;
 		commonVariables._buildRefreshing = 0;
 		commonVariables._errNumber = 0;

@@ -67,7 +67,7 @@ namespace KiiCorp.Cloud.Storage
 			if (a is string || b is string) return string.CompareOrdinal(a.ToString(), b.ToString());
 			return Convert.ToDouble(a).CompareTo(Convert.ToDouble(b));
 		}
-		public static new KiiClause Equals (string key, object value) { return new KiiClause(o => compare(o[key], value) == 0); }
+		public static KiiClause Equals (string key, object value) { return new KiiClause(o => compare(o[key], value) == 0); }
 		public static KiiClause LessThanOrEqual (string key, object value) { return new KiiClause(o => o[key] != null && compare(o[key], value) <= 0); }
 		public static KiiClause GreaterThan (string key, object value) { return new KiiClause(o => o[key] != null && compare(o[key], value) > 0); }
 		public static KiiClause And (params KiiClause[] clauses) {
