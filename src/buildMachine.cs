@@ -5,7 +5,8 @@ public class buildMachine : MonoBehaviour {
 		public string _partsCode;
 		public bool _rebuildSw;
 		public bool _isComplete;
-		private bool _building;
+		//builds running
+		private int _building;
 
 		void Start () {
 				_rebuildSw = true;
@@ -22,20 +23,20 @@ public class buildMachine : MonoBehaviour {
 		//(their meshes are the renderer's work)
 		IEnumerator rebuild () {
 				_isComplete = false;
-				_building = true;
+				_building++;
 				commonVariables._fleezeControl++;
 				commonVariables._buildRefreshing++;
 				for (int i = 0; i < _partsCode.Length; i += 4) {
 						yield return null;
 				}
 				endBuild();
-				_isComplete = true;
+				_isComplete = _building == 0;
 				rebuilt();
 		}
 
 		void endBuild () {
-				if (_building) {
-						_building = false;
+				if (_building > 0) {
+						_building--;
 						//a scene change may have set the counts back already
 						if (commonVariables._buildRefreshing > 0) {
 								commonVariables._buildRefreshing--;
@@ -48,7 +49,9 @@ public class buildMachine : MonoBehaviour {
 
 		//a build that stops half way ends here
 		void OnDisable () {
-				endBuild();
+				while (_building > 0) {
+						endBuild();
+				}
 		}
 
 		protected virtual void rebuilt () {

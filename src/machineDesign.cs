@@ -13,6 +13,11 @@ public class machineDesign : MonoBehaviour {
 		public buildWeapon _buildWepR;
 		public machineBuildingData _buildData;
 
+		//the builder starts at its base
+		void Awake () {
+				commonVariables._currentPlace = 2;
+		}
+
 		//design the left (place 4) or right (place 5) weapon: four characters of its code a module
 		public void initBuildWeapon () {
 				buildWeapon _wep = commonVariables._currentPlace == 4 ? _buildWepL : _buildWepR;

@@ -88,6 +88,8 @@ public class CombatTests
 		Game.run("seconds 1.5");
 		Assert.Equal(1f, commonVariables._lockProgress);
 		Assert.Equal("models/bullets/bullet01", wl._wepBulletName);
+		// after the weapon's build the fire mouse sits on its top part's bone
+		Assert.Equal("bone", wl._mouse[0].parent.name);
 
 		Game.run("mouse 0 down");
 		GameObject shot = null;
