@@ -3,24 +3,6 @@ using Xunit;
 
 public class AssistTests
 {
-	static GameObject[] duel (float gap) {
-		Game.race(1, 2, 3);
-		Game.run("key S down");
-		Assert.True(Game.until(2, 10f));
-		GameObject me = commonVariables._myPlayer, cpu = commonVariables._otherPlayers[1];
-		hold(me, new Vector3(300f, 3f, 0f));
-		hold(cpu, new Vector3(300f, 3f, gap));
-		return new[] { me, cpu };
-	}
-
-	static void hold (GameObject g, Vector3 pos) {
-		Rigidbody r = g.GetComponent<Rigidbody>();
-		r.isKinematic = true;
-		r.velocity = Vector3.zero;
-		g.transform.position = pos;
-		g.transform.rotation = Quaternion.identity;
-	}
-
 	static void press (int key) {
 		Game.run("button assist" + key + " down", "frames 1", "button assist" + key + " up");
 	}
@@ -31,7 +13,7 @@ public class AssistTests
 
 	[Fact]
 	public void theCannonFiresAfterItsReloadAndCountsDown () {
-		GameObject[] m = duel(150f);
+		GameObject[] m = Game.duel(150f);
 		Assert.Equal(new[] { "CANNON", "AUTO DRIVE", "GRAVITY LASER" }, commonVariables._astNames);
 		press(1);
 		Assert.Equal(3, commonVariables._astRemanings[0]);
@@ -48,7 +30,7 @@ public class AssistTests
 
 	[Fact]
 	public void autoDriveTakesTheWheelForItsTime () {
-		GameObject[] m = duel(150f);
+		GameObject[] m = Game.duel(150f);
 		module(m[0], 2)._val03 = 1f;
 		Game.run("seconds 5");
 		press(2);
@@ -65,7 +47,7 @@ public class AssistTests
 
 	[Fact]
 	public void selfDestructBlastsEveryoneNear () {
-		GameObject[] m = duel(40f);
+		GameObject[] m = Game.duel(40f);
 		assistSystem a = module(m[0], 1);
 		a._type = 2;
 		a._bulletName = "assist_selfdestruct";
@@ -83,7 +65,7 @@ public class AssistTests
 
 	[Fact]
 	public void theGravityLaserHitsTheMachineInItsLineOnce () {
-		GameObject[] m = duel(150f);
+		GameObject[] m = Game.duel(150f);
 		assistSystem a = module(m[0], 3);
 		machineStatus cpu = m[1].GetComponent<machineStatus>();
 		Game.run("seconds 20");
@@ -103,9 +85,9 @@ public class AssistTests
 
 	[Fact]
 	public void aCpuFiresItsCannonAtAMachineFarAhead () {
-		GameObject[] m = duel(-150f);
-		hold(m[0], new Vector3(300f, 3f, 520f));
-		hold(m[1], new Vector3(300f, 3f, 0f));
+		GameObject[] m = Game.duel(-150f);
+		Game.hold(m[0], new Vector3(300f, 3f, 520f));
+		Game.hold(m[1], new Vector3(300f, 3f, 0f));
 		m[1].GetComponent<autoCruise>()._enebledAutocruise = false;
 		machineStatus cpu = m[1].GetComponent<machineStatus>();
 		cpu._enabledBst = false;

@@ -3,31 +3,13 @@ using Xunit;
 
 public class CombatEffectsTests
 {
-	static GameObject[] duel (float gap) {
-		Game.race(1, 2, 3);
-		Game.run("key S down");
-		Assert.True(Game.until(2, 10f));
-		GameObject me = commonVariables._myPlayer, cpu = commonVariables._otherPlayers[1];
-		hold(me, new Vector3(300f, 3f, 0f));
-		hold(cpu, new Vector3(300f, 3f, gap));
-		return new[] { me, cpu };
-	}
-
-	static void hold (GameObject g, Vector3 pos) {
-		Rigidbody r = g.GetComponent<Rigidbody>();
-		r.isKinematic = true;
-		r.velocity = Vector3.zero;
-		g.transform.position = pos;
-		g.transform.rotation = Quaternion.identity;
-	}
-
 	static GameObject spawn (string path, Vector3 pos) {
 		return Object.Instantiate(Resources.Load(path), pos, Quaternion.identity) as GameObject;
 	}
 
 	[Fact]
 	public void aShotVanishesOnTheGroundAndItsBlastSlowsMachines () {
-		GameObject[] m = duel(60f);
+		GameObject[] m = Game.duel(60f);
 		GameObject shot = spawn("models/bullets/bullet02", new Vector3(300f, 0f, 30f));
 		shot.transform.rotation = Quaternion.LookRotation(Vector3.down, Vector3.forward);
 		bulletSystem b = shot.GetComponent<bulletSystem>();
@@ -54,7 +36,7 @@ public class CombatEffectsTests
 
 	[Fact]
 	public void aBlastHurtsLessFartherAway () {
-		GameObject[] m = duel(40f);
+		GameObject[] m = Game.duel(40f);
 		nonHitBombSystem n = spawn("models/bullets/assist_cannon", new Vector3(300f, 3f, 80f)).GetComponent<nonHitBombSystem>();
 		n._pow = 6000f;
 		n._isMine = true;
@@ -72,14 +54,14 @@ public class CombatEffectsTests
 
 	[Fact]
 	public void theLockedTargetsStatusShows () {
-		GameObject[] m = duel(150f);
+		GameObject[] m = Game.duel(150f);
 		m[1].GetComponent<machineStatus>()._currentHealth = 5000;
 		Game.run("seconds 0.6");
 		GameObject panel = Game.find("moreInfo");
 		Assert.True(panel.activeSelf);
 		moreInfomationAstUI ui = panel.GetComponent<moreInfomationAstUI>();
 		Assert.Equal(0.25f, ui._shield.fillAmount, 2);
-		hold(m[1], new Vector3(300f, 3f, 450f));
+		Game.hold(m[1], new Vector3(300f, 3f, 450f));
 		Game.run("seconds 0.6");
 		Assert.False(panel.activeSelf);
 		Game.noExceptions();

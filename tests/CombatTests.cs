@@ -3,26 +3,6 @@ using Xunit;
 
 public class CombatTests
 {
-	// the player and a CPU held still on the course, the CPU 'gap' ahead of the player
-	static GameObject[] duel (float gap) {
-		Game.race(1, 2, 3);
-		Game.run("key S down");
-		Assert.True(Game.until(2, 10f));
-		GameObject me = commonVariables._myPlayer, cpu = commonVariables._otherPlayers[1];
-		place(me, new Vector3(300f, 3f, 0f));
-		place(cpu, new Vector3(300f, 3f, gap));
-		return new[] { me, cpu };
-	}
-
-	static void place (GameObject g, Vector3 pos) {
-		Rigidbody r = g.GetComponent<Rigidbody>();
-		r.isKinematic = true;
-		r.velocity = Vector3.zero;
-		r.angularVelocity = Vector3.zero;
-		g.transform.position = pos;
-		g.transform.rotation = Quaternion.identity;
-	}
-
 	static int shots (string name) {
 		int n = 0;
 		foreach (GameObject g in Host.objects()) if (g.name == name) n++;
@@ -43,7 +23,7 @@ public class CombatTests
 
 	[Fact]
 	public void lockOnTakesTargetsInRangeAndInFront () {
-		GameObject[] m = duel(150f);
+		GameObject[] m = Game.duel(150f);
 		Game.run("seconds 0.6");
 		Assert.True(commonVariables._lockTarget == m[1]);
 		machineStatus cpu = m[1].GetComponent<machineStatus>();
@@ -63,14 +43,14 @@ public class CombatTests
 		Assert.Equal(1f, commonVariables._lockProgress);
 
 		// out of range
-		place(m[1], new Vector3(300f, 3f, 450f));
+		Game.hold(m[1], new Vector3(300f, 3f, 450f));
 		Game.run("seconds 0.3");
 		Assert.True(commonVariables._lockTarget == null);
 		Assert.Equal(0f, commonVariables._lockProgress);
 
 		// a CPU locks the machine in front of it, faster at a higher level
-		place(m[0], new Vector3(300f, 3f, 100f));
-		place(m[1], new Vector3(300f, 3f, -150f));
+		Game.hold(m[0], new Vector3(300f, 3f, 100f));
+		Game.hold(m[1], new Vector3(300f, 3f, -150f));
 		m[1].GetComponent<aiMaster>()._cpuLevel = 20f;
 		Game.run("seconds 0.6");
 		Assert.True(cpu._lockTarget == m[0]);
@@ -82,7 +62,7 @@ public class CombatTests
 
 	[Fact]
 	public void thePlayersShotHomesOnTheLockedTargetAndHitsIt () {
-		GameObject[] m = duel(150f);
+		GameObject[] m = Game.duel(150f);
 		machineStatus cpu = m[1].GetComponent<machineStatus>();
 		weaponSystem wl = weapon(m[0], true);
 		Game.run("seconds 1.5");
@@ -114,7 +94,7 @@ public class CombatTests
 
 	[Fact]
 	public void aShotWithADamageErrorDoublesTheNextDamageAndEnergyIsAbsorbed () {
-		GameObject[] m = duel(150f);
+		GameObject[] m = Game.duel(150f);
 		machineStatus cpu = m[1].GetComponent<machineStatus>();
 		statusManagement sm = m[1].GetComponent<statusManagement>();
 		m[1].GetComponent<autoCruise>()._enebledAutocruise = false;
@@ -139,7 +119,7 @@ public class CombatTests
 
 	[Fact]
 	public void theBulletFollowsThePowerAndTheSoundTheType () {
-		GameObject[] m = duel(150f);
+		GameObject[] m = Game.duel(150f);
 		weaponSystem w = weapon(m[0], false);
 		w._wepPowBase = 5000f;
 		w._wepType = 1;
@@ -158,7 +138,7 @@ public class CombatTests
 
 	[Fact]
 	public void aBladeAttackLocksTheWeaponsAndReturns () {
-		GameObject[] m = duel(60f);
+		GameObject[] m = Game.duel(60f);
 		weaponSystem w = weapon(m[0], false);
 		w._wepType = 2;
 		w.startSetParam();
@@ -179,7 +159,7 @@ public class CombatTests
 
 	[Fact]
 	public void cpuWeaponsFireByTypeAndCpuShotsScaleWithLevel () {
-		GameObject[] m = duel(-150f);
+		GameObject[] m = Game.duel(-150f);
 		machineStatus cpu = m[1].GetComponent<machineStatus>();
 		m[1].GetComponent<lockonSystem>().enabled = false;
 		weaponSystem w = weapon(m[1], true);
@@ -205,7 +185,7 @@ public class CombatTests
 		Game.run("frames 1");
 		Assert.True(w._requetFire);
 		// blade: half a lock, near, with energy
-		place(m[0], new Vector3(300f, 3f, -80f));
+		Game.hold(m[0], new Vector3(300f, 3f, -80f));
 		w._wepType = 2;
 		cpu._isTurned = false;
 		cpu._lockTarget = m[0];

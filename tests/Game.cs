@@ -53,6 +53,26 @@ static class Game
 		return commonVariables._cv_raceStatus == status;
 	}
 
+	// the player and a CPU held still on the course, the CPU 'gap' ahead of the player
+	public static GameObject[] duel (float gap) {
+		race(1, 2, 3);
+		run("key S down");
+		Assert.True(until(2, 10f));
+		GameObject me = commonVariables._myPlayer, cpu = commonVariables._otherPlayers[1];
+		hold(me, new Vector3(300f, 3f, 0f));
+		hold(cpu, new Vector3(300f, 3f, gap));
+		return new[] { me, cpu };
+	}
+
+	public static void hold (GameObject g, Vector3 pos) {
+		Rigidbody r = g.GetComponent<Rigidbody>();
+		r.isKinematic = true;
+		r.velocity = Vector3.zero;
+		r.angularVelocity = Vector3.zero;
+		g.transform.position = pos;
+		g.transform.rotation = Quaternion.identity;
+	}
+
 	public static void noExceptions () {
 		Assert.Empty(Host.exceptions);
 	}

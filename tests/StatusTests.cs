@@ -3,27 +3,9 @@ using Xunit;
 
 public class StatusTests
 {
-	static GameObject[] duel (float gap) {
-		Game.race(1, 2, 3);
-		Game.run("key S down");
-		Assert.True(Game.until(2, 10f));
-		GameObject me = commonVariables._myPlayer, cpu = commonVariables._otherPlayers[1];
-		hold(me, new Vector3(300f, 3f, 0f));
-		hold(cpu, new Vector3(300f, 3f, gap));
-		return new[] { me, cpu };
-	}
-
-	static void hold (GameObject g, Vector3 pos) {
-		Rigidbody r = g.GetComponent<Rigidbody>();
-		r.isKinematic = true;
-		r.velocity = Vector3.zero;
-		g.transform.position = pos;
-		g.transform.rotation = Quaternion.identity;
-	}
-
 	[Fact]
 	public void thePlayerBreaksAtZeroShieldAndComesBackAfterSixSeconds () {
-		GameObject[] m = duel(150f);
+		GameObject[] m = Game.duel(150f);
 		machineStatus me = m[0].GetComponent<machineStatus>();
 		SteamAchievements.ClearAchievement("ACHIEVEMENT_13");
 		int breaks = playerParameter._acvBreakCount;
@@ -47,7 +29,7 @@ public class StatusTests
 
 	[Fact]
 	public void theOverrideGaugeFillsAndFallsUnderAnError () {
-		GameObject[] m = duel(150f);
+		GameObject[] m = Game.duel(150f);
 		playerParameter._currentOrGage = 50f;
 		Game.run("seconds 2");
 		Assert.InRange(playerParameter._currentOrGage, 53.2f, 53.4f);
@@ -59,7 +41,7 @@ public class StatusTests
 
 	[Fact]
 	public void reverseShiftSwapsToTheSubMachine () {
-		GameObject[] m = duel(150f);
+		GameObject[] m = Game.duel(150f);
 		commonVariables._useReverseshift = true;
 		machineStatus me = m[0].GetComponent<machineStatus>();
 		statusManagement sm = m[0].GetComponent<statusManagement>();
