@@ -107,6 +107,24 @@ public class DrivingTests
 	}
 
 	[Fact]
+	public void aCpuOverTheDecelerationAreaSideBoostsBack () {
+		GameObject[] m = Game.duel(150f);
+		machineStatus cpu = m[1].GetComponent<machineStatus>();
+		Game.hold(m[1], new Vector3(259.8f, 3f, 150f));
+		cpu._currentEnergy = cpu._maxEnergy;
+		Game.run("frames 2");
+		Assert.False(m[1].GetComponent<attitudeControl>().gndOutHit);
+		Assert.False(cpu._enabledSbst);
+		Game.hold(m[1], new Vector3(380f, 3f, 60f));
+		Game.run("frames 2");
+		Assert.True(m[1].GetComponent<attitudeControl>().gndOutHit);
+		Assert.True(cpu._enabledSbst);
+		Game.run("frames 2");
+		Assert.True(cpu._currentEnergy < cpu._maxEnergy);
+		Game.noExceptions();
+	}
+
+	[Fact]
 	public void machineValuesAreBackedUpForMainAndSub () {
 		machineStatus s = soloRace().GetComponent<machineStatus>();
 		Assert.Equal(playerParameter._thrust, s._rsParamBackupMain[16]);

@@ -128,6 +128,8 @@ public class MenuTests
 		Game.run("click menu closeSingleMenu", "seconds 1.1");
 		Assert.Equal(0f, m._titleTweenAlpha.factor);
 		Assert.Equal("se02", SoundManager.Instance._se.clip.name);
+		Game.run("click menu decideLargeSE");
+		Assert.Equal("se01", SoundManager.Instance._se.clip.name);
 		config._language = 1;
 		Game.noExceptions();
 	}
