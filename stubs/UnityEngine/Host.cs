@@ -52,7 +52,6 @@ namespace UnityEngine
 
 		// ---- building ------------------------------------------------------------------------
 		public static void registerScene (string name, Action build) { _scenes[name] = build; }
-		public static bool hasScene (string name) { return _scenes.ContainsKey(name); }
 
 		// objects created inside build are a prefab: outside the scene, loaded by Resources.Load(path)
 		public static GameObject registerPrefab (string path, Func<GameObject> build) {
@@ -309,10 +308,6 @@ namespace UnityEngine
 			step(co);
 			if (!co._done) _coroutines.Add(co);
 			return co;
-		}
-
-		internal static void stopCoroutines (MonoBehaviour owner) {
-			foreach (Coroutine co in _coroutines) if (co._owner == owner) co._done = true;
 		}
 
 		static bool ready (Coroutine co) {

@@ -110,14 +110,6 @@ namespace UnityEngine
 			float s = d < 0 ? -1f : 1f;
 			return Normalize(new Quaternion(a.x + (s * b.x - a.x) * t, a.y + (s * b.y - a.y) * t, a.z + (s * b.z - a.z) * t, a.w + (s * b.w - a.w) * t));
 		}
-		public Vector3 eulerAngles {
-			get {
-				Vector3 f = this * Vector3.forward;
-				float yaw = (float)Math.Atan2(f.x, f.z) * Mathf.Rad2Deg;
-				float pitch = -(float)Math.Asin(Mathf.Clamp(f.y, -1f, 1f)) * Mathf.Rad2Deg;
-				return new Vector3((pitch + 360f) % 360f, (yaw + 360f) % 360f, 0f);
-			}
-		}
 	}
 
 	public static class Mathf
@@ -128,7 +120,6 @@ namespace UnityEngine
 		public static int Abs (int i) { return Math.Abs(i); }
 		public static float Sign (float f) { return f >= 0f ? 1f : -1f; }
 		public static float Max (float a, float b) { return a > b ? a : b; }
-		public static float Min (float a, float b) { return a < b ? a : b; }
 		public static float Pow (float f, float p) { return (float)Math.Pow(f, p); }
 		public static float Log10 (float f) { return (float)Math.Log10(f); }
 		public static float Clamp (float v, float min, float max) { return v < min ? min : v > max ? max : v; }
@@ -139,12 +130,9 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		static System.Random _rnd = new System.Random(1);
-		// the host may reseed for repeatable runs
-		public static void InitState (int seed) { _rnd = new System.Random(seed); }
+		static readonly System.Random _rnd = new System.Random(1);
 		public static float Range (float min, float max) { return min + (float)_rnd.NextDouble() * (max - min); }
 		public static int Range (int min, int max) { return max <= min ? min : _rnd.Next(min, max); }
-		public static float value { get { return (float)_rnd.NextDouble(); } }
 		public static Vector3 insideUnitSphere {
 			get {
 				while (true) {
@@ -163,7 +151,6 @@ namespace UnityEngine
 		public static Color white { get { return new Color(1, 1, 1); } }
 		public static Color yellow { get { return new Color(1, 0.92f, 0.016f); } }
 		public static Color magenta { get { return new Color(1, 0, 1); } }
-		public override string ToString () { return "RGBA(" + r.ToString("f3") + ", " + g.ToString("f3") + ", " + b.ToString("f3") + ", " + a.ToString("f3") + ")"; }
 	}
 
 	public static class ColorUtility

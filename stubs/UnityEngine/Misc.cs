@@ -62,8 +62,6 @@ namespace UnityEngine
 		public static string GetString (string key, string def) { object v; return _data.TryGetValue(key, out v) && v is string s ? s : def; }
 		public static float GetFloat (string key, float def) { object v; return _data.TryGetValue(key, out v) && v is float f ? f : def; }
 		public static int GetInt (string key, int def) { object v; return _data.TryGetValue(key, out v) && v is int i ? i : def; }
-		public static bool HasKey (string key) { return _data.ContainsKey(key); }
-		public static void DeleteKey (string key) { _data.Remove(key); }
 		public static void DeleteAll () { _data.Clear(); }
 	}
 
@@ -90,7 +88,6 @@ namespace UnityEngine
 		public void SetBool (string name, bool v) { _params[name] = v; }
 		public void SetLayerWeight (int layer, float w) { _weights[layer] = w; }
 		public int GetInteger (string name) { object v; return _params.TryGetValue(name, out v) ? (int)v : 0; }
-		public bool GetBool (string name) { object v; return _params.TryGetValue(name, out v) && (bool)v; }
 		public float GetLayerWeight (int layer) { float w; return _weights.TryGetValue(layer, out w) ? w : 0f; }
 	}
 

@@ -60,13 +60,7 @@ namespace UnityEngine
 		Transform _transform;
 
 		public GameObject () : this("New Game Object") { }
-		public GameObject (string name) {
-			this.name = name;
-			_transform = new Transform();
-			_transform._go = this;
-			_components.Add(_transform);
-			Host.register(this);
-		}
+		public GameObject (string name) : this(name, true) { }
 		internal GameObject (string name, bool register) {
 			this.name = name;
 			_transform = new Transform();
@@ -107,10 +101,6 @@ namespace UnityEngine
 		public Component GetComponent (Type type) {
 			foreach (Component c in _components) if (!c._destroyed && type.IsInstanceOfType(c)) return c;
 			return null;
-		}
-		public T GetComponentInChildren<T> () where T : class {
-			T[] all = GetComponentsInChildren<T>(true);
-			return all.Length > 0 ? all[0] : null;
 		}
 		public T[] GetComponentsInChildren<T> () where T : class { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T> (bool includeInactive) where T : class {
@@ -164,7 +154,6 @@ namespace UnityEngine
 		public override string name { get { return _go.name; } set { _go.name = value; } }
 		public string tag { get { return _go.tag; } set { _go.tag = value; } }
 		public T GetComponent<T> () where T : class { return _go.GetComponent<T>(); }
-		public T GetComponentInChildren<T> () where T : class { return _go.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T> () where T : class { return _go.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T> (bool includeInactive) where T : class { return _go.GetComponentsInChildren<T>(includeInactive); }
 		public void SendMessage (string methodName) { _go.SendMessage(methodName); }
@@ -194,7 +183,6 @@ namespace UnityEngine
 			object r = Host.invoke(this, methodName, null);
 			return r is IEnumerator e ? Host.startCoroutine(this, e) : null;
 		}
-		public void StopAllCoroutines () { Host.stopCoroutines(this); }
 	}
 
 	public class Transform : Component

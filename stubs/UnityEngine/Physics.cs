@@ -77,19 +77,13 @@ namespace UnityEngine
 	public class Collision
 	{
 		public GameObject gameObject;
-		public Collider collider;
-		public Rigidbody rigidbody;
-		public Vector3 relativeVelocity;
-		public Transform transform { get { return gameObject.transform; } }
 	}
 
 	public struct RaycastHit
 	{
 		public float distance;
-		public Vector3 point;
 		public Collider collider;
 		public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
-		public Transform transform { get { return collider == null ? null : collider.transform; } }
 	}
 
 	public static class Physics
@@ -138,17 +132,12 @@ namespace UnityEngine
 						send(a, ra, "OnTriggerEnter", b);
 						send(b, rb, "OnTriggerEnter", a);
 					} else {
-						send(a, ra, "OnCollisionEnter", collision(b, rb, ra));
-						send(b, rb, "OnCollisionEnter", collision(a, ra, rb));
+						send(a, ra, "OnCollisionEnter", new Collision { gameObject = rb != null ? rb.gameObject : b.gameObject });
+						send(b, rb, "OnCollisionEnter", new Collision { gameObject = ra != null ? ra.gameObject : a.gameObject });
 					}
 				}
 			}
 			_touching = now;
-		}
-
-		static Collision collision (Collider other, Rigidbody otherBody, Rigidbody own) {
-			Vector3 v = (otherBody != null ? otherBody.velocity : Vector3.zero) - (own != null ? own.velocity : Vector3.zero);
-			return new Collision { gameObject = otherBody != null ? otherBody.gameObject : other.gameObject, collider = other, rigidbody = otherBody, relativeVelocity = v };
 		}
 
 		static void send (Collider c, Rigidbody body, string message, object arg) {
@@ -189,7 +178,6 @@ namespace UnityEngine
 				if (t < 0f || t > maxDistance || t >= best) continue;
 				best = t;
 				hitInfo.distance = t;
-				hitInfo.point = origin + d * t;
 				hitInfo.collider = c;
 			}
 			return hitInfo.collider != null;
