@@ -50,7 +50,6 @@ public static class Prefabs
 	static GameObject assistShot (string name, bool explodeNow) {
 		GameObject g = new GameObject(name);
 		Rigidbody r = g.AddComponent<Rigidbody>();
-		r.mass = 30f;
 		Build.sphere(g, 2f, true, 0);
 		nonHitBombSystem n = g.AddComponent<nonHitBombSystem>();
 		n._myRigid = r;
@@ -116,7 +115,7 @@ public static class Prefabs
 		sm._wepL = ps._wepL = wl;
 		sm._wepR = ps._wepR = wr;
 
-		assist(g, 1, 0, "CANNON", 3, 6f, 6000f, 20f, 0f, "assist_cannon");
+		assist(g, 1, 0, "CANNON", 3, 6f, 6000f, 100f, 0f, "assist_cannon");
 		assist(g, 2, 1, "AUTO DRIVE", 1, 5f, 0f, 0f, 120f, string.Empty);
 		assist(g, 3, 3, "GRAVITY LASER", 1, 20f, 0f, 0f, 0f, string.Empty);
 
@@ -172,6 +171,8 @@ public static class Prefabs
 		s._laserMask = 1 << machineLayer;
 		s._fireMouse = Build.obj("fireMouse", a.transform);
 		s._fireMouse.transform.localPosition = new Vector3(0f, 4f, 4f);
+		// the cannon's fire point leans forward: its up sends a shot ahead, a little up
+		if (type == 0) s._fireMouse.transform.localRotation = Quaternion.Euler(85f, 0f, 0f);
 		s._fireEffects = a.AddComponent<ParticleSystem>();
 	}
 }

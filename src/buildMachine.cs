@@ -54,6 +54,12 @@ public class buildMachine : MonoBehaviour {
 				}
 		}
 
+		//the assist modules are parts of the machine: they are built anew with it and register in their Start
 		protected virtual void rebuilt () {
+				foreach (assistSystem _ast in GetComponentsInChildren<assistSystem>(true)) {
+						GameObject _new = (GameObject)Instantiate(_ast.gameObject, _ast.transform.parent);
+						_new.name = _ast.name;
+						Destroy(_ast.gameObject);
+				}
 		}
 }

@@ -128,7 +128,9 @@ public static class commonVariables {
 				_astAutoDriveRemaining = 0f;
 
 				//time attack records of the selected course (racingSystem.rankCalcTatk saves them)
-				_offlineTatkPlayerName = playerParameter._networkName;
+				if (_offlineTatkPlayerName == string.Empty) {
+						_offlineTatkPlayerName = playerParameter._networkName;
+				}
 				for (int i = 1; i <= 5; i++) {
 						string _key = _offlineTatkSelectNum + "_" + i;
 						_offlineTatkData[i - 1, 0] = PlayerPrefs.GetString("otak_name_" + _key, "-----");

@@ -39,7 +39,10 @@ public class machineInitialize : MonoBehaviour {
 						}
 						name = _number + "CPU-0" + _number;
 				}
-				commonVariables._otherPlayers[_number] = gameObject;
+				//offline the others are the other machines; online every machine is there
+				if (!_isMine || !PhotonNetwork.offlineMode) {
+						commonVariables._otherPlayers[_number] = gameObject;
+				}
 				_status._myNumber = _number;
 
 				//hand on who drives it
@@ -90,6 +93,10 @@ public class machineInitialize : MonoBehaviour {
 				}
 				_status._currentEnergy = _status._maxEnergy;
 				_status._maxHealthSub = _status._maxHealth;
+				//the sub form's assist counts (the main form's are set by the modules themselves)
+				foreach (assistSystem _ast in GetComponentsInChildren<assistSystem>(true)) {
+						_status._astRemainingSub[_ast._usingKeyNum - 1] = _ast._usableNum;
+				}
 				_status.setStatusBackup(true);
 				_status.setStatusBackup(false);
 				_status.statusLoader();

@@ -388,6 +388,7 @@ public class racingSystem : MonoBehaviour
 							{
 									_n3time = _n2time;
 									_ranks[2] = _ranks[1];
+									_n3point = _n2point;
 							
 									_ranks[1] = i;
 									_n2time = commonVariables._timePlayer[i,0];

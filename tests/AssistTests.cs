@@ -29,6 +29,37 @@ public class AssistTests
 	}
 
 	[Fact]
+	public void theCannonShotLandsFarAheadAndNeverHomesOnItsShooter () {
+		GameObject[] m = Game.duel(-600f);
+		Game.run("seconds 6");
+		press(1);
+		nonHitBombSystem n = GameObject.Find("assist_cannon(Clone)").GetComponent<nonHitBombSystem>();
+		for (int i = 0; i < 500 && !n._mainBomb.activeSelf; i++) Host.frame();
+		Assert.True(n._mainBomb.activeSelf);
+		Assert.True(n.transform.position.z > 200f);
+		Assert.True(typeof(nonHitBombSystem).GetField("_target", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(n) as GameObject == m[1]);
+		machineStatus me = m[0].GetComponent<machineStatus>();
+		Assert.Equal(me._maxHealth, me._currentHealth);
+		Game.noExceptions();
+	}
+
+	[Fact]
+	public void theAssistsServeTheSubFormAfterAShift () {
+		GameObject[] m = Game.duel(150f);
+		commonVariables._useReverseshift = true;
+		Game.run("button reverseShift down", "frames 1", "button reverseShift up", "seconds 4.1");
+		commonVariables._useReverseshift = false;
+		Assert.Equal(new[] { "CANNON", "AUTO DRIVE", "GRAVITY LASER" }, commonVariables._astNames);
+		Assert.Equal(new[] { 3, 1, 1 }, m[0].GetComponent<machineStatus>()._astRemainingSub);
+		Game.run("seconds 6");
+		press(1);
+		Assert.Equal(2, m[0].GetComponent<machineStatus>()._astRemainingSub[0]);
+		Assert.Equal(2, commonVariables._astRemanings[0]);
+		Assert.NotNull(GameObject.Find("assist_cannon(Clone)"));
+		Game.noExceptions();
+	}
+
+	[Fact]
 	public void autoDriveTakesTheWheelForItsTime () {
 		GameObject[] m = Game.duel(150f);
 		module(m[0], 2)._val03 = 1f;
@@ -46,7 +77,7 @@ public class AssistTests
 	}
 
 	[Fact]
-	public void selfDestructBlastsEveryoneNear () {
+	public void selfDestructBlastsTheOtherMachinesNear () {
 		GameObject[] m = Game.duel(40f);
 		assistSystem a = module(m[0], 1);
 		a._type = 2;
@@ -55,11 +86,11 @@ public class AssistTests
 		Game.run("seconds 6");
 		press(1);
 		Game.run("frames 3");
-		foreach (GameObject g in m) {
-			machineStatus s = g.GetComponent<machineStatus>();
-			float d = Vector3.Distance(at, g.transform.position);
-			Assert.Equal(s._maxHealth - Mathf.RoundToInt(6000f * (1f - d / 80f)), s._currentHealth);
-		}
+		// offline the blast reaches the other machines, not the player
+		machineStatus me = m[0].GetComponent<machineStatus>(), cpu = m[1].GetComponent<machineStatus>();
+		Assert.Equal(me._maxHealth, me._currentHealth);
+		float d = Vector3.Distance(at, m[1].transform.position);
+		Assert.Equal(cpu._maxHealth - Mathf.RoundToInt(6000f * (1f - d / 80f)), cpu._currentHealth);
 		Game.noExceptions();
 	}
 
@@ -85,8 +116,8 @@ public class AssistTests
 
 	[Fact]
 	public void aCpuFiresItsCannonAtAMachineFarAhead () {
-		GameObject[] m = Game.duel(-150f);
-		Game.hold(m[0], new Vector3(300f, 3f, 520f));
+		GameObject[] m = Game.duel(-150f, 3);
+		Game.hold(commonVariables._otherPlayers[2], new Vector3(300f, 3f, 520f));
 		Game.hold(m[1], new Vector3(300f, 3f, 0f));
 		m[1].GetComponent<autoCruise>()._enebledAutocruise = false;
 		machineStatus cpu = m[1].GetComponent<machineStatus>();

@@ -26,10 +26,12 @@ public class CombatEffectsTests
 		Assert.Equal(1, bs._meshExp.explodeCount);
 
 		// a wider blast slows both machines once, by its force
+		m[0].GetComponent<Rigidbody>().velocity = new Vector3(0f, 0f, 100f);
 		bs = spawn("effects/bomb", new Vector3(300f, 3f, 30f)).GetComponent<bombSystem>();
 		bs._bombForce = 0.5f;
 		bs._bombRadius = 40f;
 		Game.run("frames 10");
+		Assert.Equal(50f, m[0].GetComponent<Rigidbody>().velocity.z, 2);
 		Assert.Equal(50f, m[1].GetComponent<Rigidbody>().velocity.z, 2);
 		Game.noExceptions();
 	}

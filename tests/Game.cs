@@ -54,8 +54,8 @@ static class Game
 	}
 
 	// the player and a CPU held still on the course, the CPU 'gap' ahead of the player
-	public static GameObject[] duel (float gap) {
-		race(1, 2, 3);
+	public static GameObject[] duel (float gap, int players = 2) {
+		race(1, players, 3);
 		run("key S down");
 		Assert.True(until(2, 10f));
 		GameObject me = commonVariables._myPlayer, cpu = commonVariables._otherPlayers[1];

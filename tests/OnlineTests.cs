@@ -137,6 +137,7 @@ public class OnlineTests
 		cpuView.RPC("syncReverseShift", PhotonTargets.All, true);
 		Assert.False(csm._currentFormIsMain);
 		Assert.Equal(cpu.GetComponent<machineBuildingData>()._partsCodeSub, csm._buildMachine._partsCode);
+		Game.run("seconds 1");
 
 		cpuView.RPC("syncAssist", PhotonTargets.All, new Vector3(0f, 50f, 0f), Vector3.up, "models/bullets/assist_cannon", 5000f);
 		nonHitBombSystem n = GameObject.Find("assist_cannon(Clone)").GetComponent<nonHitBombSystem>();

@@ -40,9 +40,10 @@ public class RaceTests
 		racingSystem rs = Game.get<racingSystem>("racingSystem");
 		int[] points = { 25, 15, 10 };
 		for (int i = 0; i < 3; i++) {
-			Assert.Equal(commonVariables._otherPlayers[order[i]].name.Substring(1), rs._resultPlayerNames[i].text);
+			GameObject g = order[i] == 0 ? commonVariables._myPlayer : commonVariables._otherPlayers[order[i]];
+			Assert.Equal(g.name.Substring(1), rs._resultPlayerNames[i].text);
 			Assert.Equal(points[i], commonVariables._playerGpPoints[order[i]]);
-			Assert.Equal(rs._wpPos[i].position, commonVariables._otherPlayers[order[i]].transform.position);
+			Assert.Equal(rs._wpPos[i].position, g.transform.position);
 		}
 		int myRank = System.Array.IndexOf(order, 0);
 		Assert.Equal(myRank, commonVariables._currentRank);
@@ -58,6 +59,7 @@ public class RaceTests
 	// stops the race where it stands and ranks the data given: goal times, laps, checkpoints, distance
 	static void rankBy (float[] goal, int[] lap, int[] pos, float[] dist) {
 		Assert.True(Game.until(2, 10f));
+		commonVariables._myPlayer.GetComponent<chkPointReceiver>().enabled = false;
 		foreach (GameObject g in commonVariables._otherPlayers) if (g != null) g.GetComponent<chkPointReceiver>().enabled = false;
 		for (int i = 0; i < goal.Length; i++) {
 			for (int k = 0; k <= commonVariables._maxChkPoints; k++) commonVariables._timePlayer[i, k] = 0f;
@@ -86,6 +88,11 @@ public class RaceTests
 		// 1 beat 0 to the goal; 2 is on the last lap at checkpoint 5
 		rankBy(new[] { 50f, 40f, 0f }, new[] { 2, 2, 2 }, new[] { 8, 8, 5 }, new[] { 0f, 0f, 10f });
 		Assert.Equal(new[] { 15, 25, 10, 0, 0, 0 }, commonVariables._playerGpPoints);
+
+		// a new second place moves the old second to third, still ahead of 3 at checkpoint 3 of the last lap
+		Game.race(1, 4, 2);
+		rankBy(new[] { 15f, 13f, 14f, 0f }, new[] { 2, 2, 2, 2 }, new[] { 8, 8, 8, 3 }, new[] { 0f, 0f, 0f, 10f });
+		Assert.Equal(new[] { 10, 25, 15, 0, 0, 0 }, commonVariables._playerGpPoints);
 	}
 
 	[Fact]
@@ -125,6 +132,7 @@ public class RaceTests
 			PlayerPrefs.SetFloat("otak_time_1_" + i, records[i - 1]);
 		}
 		commonVariables._offlineTatkSelectNum = 1;
+		commonVariables._offlineTatkPlayerName = "BOB";
 		Game.run("scene raceC01");
 		Assert.Equal("30.00", commonVariables._offlineTatkData[2, 1]);
 		Assert.True(Game.until(2, 10f));
@@ -145,12 +153,13 @@ public class RaceTests
 		Assert.True(Game.until(4, 8f));
 		Game.run("seconds 6");
 		Assert.Equal(3, commonVariables._currentRank);
-		string[] names = { "R1", "R2", playerParameter._networkName, "R3", "R4" };
+		string[] names = { "R1", "R2", "BOB", "R3", "R4" };
 		float[] times = { 10f, 20f, 25f, 30f, 40f };
 		for (int i = 1; i <= 5; i++) {
 			Assert.Equal(names[i - 1], PlayerPrefs.GetString("otak_name_1_" + i, ""));
 			Assert.Equal(times[i - 1], PlayerPrefs.GetFloat("otak_time_1_" + i, 0f));
 		}
+		commonVariables._offlineTatkPlayerName = string.Empty;
 		Assert.True(commonVariables._completeWpLoad);
 		Game.noExceptions();
 	}
