@@ -3,7 +3,7 @@ using UnityEngine;
 
 public static class Prefabs
 {
-	public const int machineLayer = 8, groundLayer = 10, gndOutLayer = 11, chkPointLayer = 12, trapLayer = 18;
+	public const int machineLayer = 8, groundLayer = 10, gndOutLayer = 11, chkPointLayer = 12, wallLayer = 14, trapLayer = 18;
 
 	public static void register () {
 		GameObject bomb = Host.registerPrefab("effects/bomb", bombEffect);
@@ -69,6 +69,9 @@ public static class Prefabs
 		g.layer = machineLayer;
 		Rigidbody rigid = g.AddComponent<Rigidbody>();
 		rigid.mass = 1300f;
+		// steering bends the path and the spin settles once released
+		rigid.drag = 0.3f;
+		rigid.angularDrag = 4f;
 		Build.sphere(g, 3f, false, machineLayer);
 		PhotonView pv = g.AddComponent<PhotonView>();
 		g.AddComponent<PhotonTransformView>();
@@ -84,7 +87,7 @@ public static class Prefabs
 		bd._colorSub = "#ffffff";
 		g.AddComponent<movingPlayer>();
 		autoCruise ac = g.AddComponent<autoCruise>();
-		ac._mask = 1 << 14;
+		ac._mask = 1 << wallLayer;
 		ac._trapMask = 1 << trapLayer;
 		attitudeControl at = g.AddComponent<attitudeControl>();
 		at._gndOutMask = 1 << gndOutLayer;

@@ -47,6 +47,13 @@ public static class Scenes
 			Build.sphere(Build.at("gndOutInner" + i, onCourse(a, courseRadius - 70f, -50f)), 45f, false, Prefabs.gndOutLayer);
 		}
 
+		// walls (layer 14) along both edges, beyond the deceleration area
+		for (int i = 0; i < 60; i++) {
+			float a = tau * i / 60;
+			Build.sphere(Build.at("wallOuter" + i, onCourse(a, courseRadius + 145f, 3f)), 30f, false, Prefabs.wallLayer);
+			Build.sphere(Build.at("wallInner" + i, onCourse(a, courseRadius - 145f, 3f)), 30f, false, Prefabs.wallLayer);
+		}
+
 		GameObject sys = Build.obj("racingSystem");
 		racingSystem rs = sys.AddComponent<racingSystem>();
 		rs._photonView = sys.AddComponent<PhotonView>();

@@ -87,7 +87,7 @@ public class machineInitialize : MonoBehaviour {
 						//CPU strength from the class level of the race
 						float _lv = commonVariables._singleSelectLv;
 						GetComponent<aiMaster>()._cpuLevel = 10f + _lv * 0.5f;
-						_cruise._cpuLevel = 1f + _lv * 0.2f;
+						_cruise._cpuLevel = _lv;
 						_cruise._pAiCharacter = 1 + (_number + _onlineAIrnd) % 4;
 						_cruise._pUseOverride = true;
 				}

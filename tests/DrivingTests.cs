@@ -18,11 +18,15 @@ public class DrivingTests
 		Assert.True(v > 20f);
 		Assert.Equal(commonVariables._currentVelocity, playerParameter._acvMaxSpeed, 2);
 
-		Game.run("key D down", "seconds 0.3", "key D up");
-		float right = r.angularVelocity.y;
-		Assert.True(right > 0f);
+		// the path bends toward the steering side, and the spin settles once released
+		Vector3 before = r.velocity;
+		Game.run("key D down", "seconds 0.3");
+		Assert.True(r.angularVelocity.y > 0f);
+		Game.run("key D up", "seconds 1");
+		Assert.True(r.velocity.x > before.x + 5f);
+		Assert.InRange(r.angularVelocity.y, -0.05f, 0.05f);
 		Game.run("key A down", "seconds 0.3", "key A up");
-		Assert.True(r.angularVelocity.y < right);
+		Assert.True(r.angularVelocity.y < 0f);
 
 		Game.run("seconds 1");
 		v = r.velocity.magnitude;
@@ -82,7 +86,7 @@ public class DrivingTests
 
 	[Fact]
 	public void cpuFollowsTheCoursePointsAndIsPutBackWhenLost () {
-		Game.race(1, 2, 3);
+		Game.race(1, 2, 3, 1, 2);
 		Game.run("key S down");
 		Assert.True(Game.until(2, 10f));
 		Game.run("seconds 12");
@@ -96,6 +100,10 @@ public class DrivingTests
 		Game.run("frames 1");
 		Assert.Equal(ac._lastTarget.position + new Vector3(0f, 10f, 0f), cpu.transform.position);
 		Assert.Equal(Vector3.zero, cpu.GetComponent<Rigidbody>().velocity);
+		// and levels out at the height machines race at
+		Game.run("seconds 4");
+		Assert.InRange(cpu.transform.position.y, 2f, 4f);
+		Assert.Equal(0f, cpu.transform.forward.y, 2);
 
 		// the player asks to be put back with "return"
 		vanishHex._forceHexEffect = false;
@@ -107,20 +115,30 @@ public class DrivingTests
 	}
 
 	[Fact]
-	public void aCpuOverTheDecelerationAreaSideBoostsBack () {
+	public void aMovingCpuOverTheDecelerationAreaSideBoostsBackToTheCourse () {
 		GameObject[] m = Game.duel(150f);
 		machineStatus cpu = m[1].GetComponent<machineStatus>();
+		Rigidbody r = m[1].GetComponent<Rigidbody>();
 		Game.hold(m[1], new Vector3(259.8f, 3f, 150f));
 		cpu._currentEnergy = cpu._maxEnergy;
 		Game.run("frames 2");
 		Assert.False(m[1].GetComponent<attitudeControl>().gndOutHit);
 		Assert.False(cpu._enabledSbst);
-		Game.hold(m[1], new Vector3(380f, 3f, 60f));
-		Game.run("frames 2");
-		Assert.True(m[1].GetComponent<attitudeControl>().gndOutHit);
-		Assert.True(cpu._enabledSbst);
-		Game.run("frames 2");
-		Assert.True(cpu._currentEnergy < cpu._maxEnergy);
+		// the inner area lies on the left (to the right is back), the outer one on the right
+		foreach (float x in new[] { 228f, 372f }) {
+			Game.hold(m[1], new Vector3(x, 3f, 60f));
+			r.isKinematic = false;
+			r.velocity = new Vector3(0f, 0f, 60f);
+			cpu._currentEnergy = cpu._maxEnergy;
+			Game.run("frames 2");
+			Assert.True(m[1].GetComponent<attitudeControl>().gndOutHit);
+			Assert.True(cpu._enabledSbst);
+			Assert.Equal(x < 300f ? 1f : -1f, cpu._sbstLR);
+			Game.run("frames 10");
+			Assert.True(cpu._currentEnergy < cpu._maxEnergy);
+			Assert.True(x < 300f ? m[1].transform.position.x > x + 1f : m[1].transform.position.x < x - 1f);
+			Game.run("seconds 1");
+		}
 		Game.noExceptions();
 	}
 

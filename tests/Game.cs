@@ -23,8 +23,8 @@ static class Game
 		return Commands.find(obj);
 	}
 
-	// an offline race on a course, with the first commit's menus' choices
-	public static void race (int course, int players, int laps, int mode = 1) {
+	// an offline race on a course, with the first commit's menus' choices (the CPU class level)
+	public static void race (int course, int players, int laps, int mode = 1, int level = 1) {
 		Host.exceptions.Clear();
 		Host.releaseInput();
 		Time.timeScale = 1f;
@@ -34,6 +34,7 @@ static class Game
 		commonVariables._raceMode = mode;
 		commonVariables._maxRaceCount = 1;
 		commonVariables._raceCurrentProgress = 0;
+		commonVariables._singleSelectLv = level;
 		commonVariables._currentCourseNumber = course;
 		commonVariables._currentRacingPlayerNumbers = players;
 		commonVariables._maxLap = laps;

@@ -14,7 +14,7 @@ public class RaceTests
 
 	[Fact]
 	public void quickRaceGoesFromLoadingToThePodium () {
-		Game.race(1, 3, 1);
+		Game.race(1, 3, 1, 1, 2);
 		List<int> seen = new List<int> { commonVariables._cv_raceStatus };
 		Game.run("key S down");
 		for (int i = 0; i < 600 && commonVariables._cv_raceStatus < 2; i++) {

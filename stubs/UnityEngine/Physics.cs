@@ -1,6 +1,6 @@
-// Stand-in for Unity's physics: Rigidbody integrates forces each fixed step (no gravity, no drag),
-// colliders are spheres, touching pairs send OnCollisionEnter/OnTriggerEnter once, and Raycast/SphereCast
-// test the spheres with a layer mask.
+// Stand-in for Unity's physics: Rigidbody integrates forces each fixed step (no gravity; drag and angular
+// drag as Unity applies them), colliders are spheres, touching pairs send OnCollisionEnter/OnTriggerEnter
+// once, and Raycast/SphereCast test the spheres with a layer mask.
 using System;
 using System.Collections.Generic;
 
@@ -11,6 +11,8 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public float mass = 1f;
+		public float drag;
+		public float angularDrag = 0.05f;
 		public bool isKinematic;
 		public Vector3 velocity;
 		public Vector3 angularVelocity;
@@ -40,8 +42,8 @@ namespace UnityEngine
 				_dw = Vector3.zero;
 				return;
 			}
-			velocity = velocity + _dv;
-			angularVelocity = angularVelocity + _dw;
+			velocity = (velocity + _dv) * Mathf.Clamp01(1f - drag * dt);
+			angularVelocity = (angularVelocity + _dw) * Mathf.Clamp01(1f - angularDrag * dt);
 			_dv = Vector3.zero;
 			_dw = Vector3.zero;
 			transform.position = transform.position + velocity * dt;
