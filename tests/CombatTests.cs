@@ -93,6 +93,28 @@ public class CombatTests
 	}
 
 	[Fact]
+	public void theHudFollowsAShotAnAssistAndAHit () {
+		Game.duel(150f);
+		UILabel wep = Game.get<UILabel>("_wepLabel"), ast = Game.get<UILabel>("_astLabels0"), hit = Game.get<UILabel>("_hitLabel");
+		Game.run("seconds 6");
+		Assert.Equal("L ENERGY 100% HEAT 0%  R ENERGY 100% HEAT 0%", wep.text);
+		Assert.Equal("CANNON 3/3 RELOAD 100%", ast.text);
+		Assert.Equal(string.Empty, hit.text);
+
+		shoot();
+		Game.run("frames 1");
+		Assert.Equal("L ENERGY 67% HEAT 100%  R ENERGY 100% HEAT 0%", wep.text);
+		Game.run("button assist1 down", "frames 1", "button assist1 up", "frames 1");
+		Assert.StartsWith("CANNON 2/3 RELOAD ", ast.text);
+		for (int i = 0; i < 100 && hit.text == string.Empty; i++) Game.run("frames 1");
+		Assert.Equal("HIT ", hit.text);
+		Game.run("seconds 1.1");
+		Assert.Equal(string.Empty, hit.text);
+		Assert.False(commonVariables._uiHit);
+		Game.noExceptions();
+	}
+
+	[Fact]
 	public void aShotWithADamageErrorDoublesTheNextDamageAndEnergyIsAbsorbed () {
 		GameObject[] m = Game.duel(150f);
 		machineStatus cpu = m[1].GetComponent<machineStatus>();
