@@ -7,7 +7,8 @@
 //   button NAME down|up            hold or release an input button ("boost(button)", "assist1", ...)
 //   mouse N down|up                hold or release a mouse button
 //   axis NAME VALUE                set an input axis
-//   click OBJECT METHOD            what a UI button does: SendMessage(METHOD) to the named object
+//   click OBJECT METHOD            what a UI button does: SendMessage(METHOD) to the named object,
+//                                  refused when the buttons that call it are disabled
 //   show                           print the text of every active UILabel
 //   print PATH                     print a static field or a component field
 using System;
@@ -40,7 +41,9 @@ public static class Commands
 		case "axis": Host.setAxis(w[1], float.Parse(w[2], CultureInfo.InvariantCulture)); break;
 		case "click":
 			GameObject g = find(w[1]);
+			UIButton off = g == null ? null : disabledButton(g, w[2]);
 			if (g == null) Host.log.WriteLine("no object " + w[1]);
+			else if (off != null) Host.log.WriteLine("the button " + off.name + " is disabled");
 			else g.SendMessage(w[2]);
 			break;
 		case "show":
@@ -57,6 +60,18 @@ public static class Commands
 			UILabel l = g.GetComponent<UILabel>();
 			if (l != null && g.activeInHierarchy) yield return l;
 		}
+	}
+
+	// the button that a click on the method belongs to, when every button that calls it is disabled
+	static UIButton disabledButton (GameObject target, string method) {
+		UIButton off = null;
+		foreach (GameObject o in Host.objects()) {
+			UIButton b = o.GetComponent<UIButton>();
+			if (b == null || !b.onClick.Exists(d => d.target.gameObject == target && d.methodName == method)) continue;
+			if (b.isEnabled) return null;
+			off = b;
+		}
+		return off;
 	}
 
 	// an object of the scene by name, active or not

@@ -116,6 +116,10 @@ public static class Scenes
 		m._svPanel.value = 1f;
 		m._trialMes = Build.obj("trialMes", g.transform);
 		Build.label("trialLabel", m._trialMes.transform, "TRIAL VERSION");
+		m._titleTweenAlpha = Build.obj("titlePanel", g.transform).AddComponent<TweenAlpha>();
+		m._singlePlayTw = Build.obj("singlePlayPanel", g.transform).AddComponent<TweenAlpha>();
+		m._lvWidgetTw = Build.obj("lvWidget", g.transform).AddComponent<TweenAlpha>();
+		m._grandprixBtn = button("grandprixBtn", g.transform, m, "loadSingleRaceGp");
 		m._loadingObj = Build.obj("loadingObj", g.transform, false);
 		Build.label("loadingLabel", m._loadingObj.transform, "NOW LOADING");
 
@@ -127,6 +131,13 @@ public static class Scenes
 		m._buildLwep = Build.obj("previewWepL", preview.transform).AddComponent<buildWeapon>();
 		m._buildRwep = Build.obj("previewWepR", preview.transform).AddComponent<buildWeapon>();
 		Build.fill(g);
+	}
+
+	// a button that calls the script's methods on click
+	static UIButton button (string name, Transform parent, MonoBehaviour target, params string[] methods) {
+		UIButton b = Build.obj(name, parent).AddComponent<UIButton>();
+		foreach (string m in methods) b.onClick.Add(new EventDelegate(target, m));
+		return b;
 	}
 
 	static GameObject[] objs (string name, int n, Transform parent) {
@@ -147,12 +158,9 @@ public static class Scenes
 		d._buildData = machine.AddComponent<machineBuildingData>();
 		d._buildWepL = Build.obj("wepL", machine.transform).AddComponent<buildWeapon>();
 		d._buildWepR = Build.obj("wepR", machine.transform).AddComponent<buildWeapon>();
-		d._buildMachine._partsCode = playerParameter._partsCodeMain;
-		d._buildWepL._partsCode = playerParameter._wepLCodeMain;
-		d._buildWepR._partsCode = playerParameter._wepRCodeMain;
-		d._buildData._colorCode = playerParameter._colorMain;
 		d._emitterNum = 1;
 		b._machineDesign = d;
+		d._builderUI = b;
 		b._status = machine.AddComponent<machineStatus>();
 		b._bData = d._buildData;
 		b._exploder = machine.AddComponent<MeshExploder>();
@@ -171,9 +179,10 @@ public static class Scenes
 			b._weaponStatusLabels[i] = Build.label("weaponStatus" + i, b._weaponStatus.transform);
 			b._weaponStatusBars[i] = Build.obj("weaponBar" + i, b._weaponStatus.transform).AddComponent<UISprite>();
 		}
-		b._mDesignExitBtn = Build.obj("machineDesignExit", b._vanishUI.transform).AddComponent<UIButton>();
-		b._wDesignExitBtn = Build.obj("weaponDesignExit", b._vanishUI.transform).AddComponent<UIButton>();
-		b._alertLockBtns = new UIButton[] { Build.obj("testPlayBtn", b._vanishUI.transform).AddComponent<UIButton>(), Build.obj("saveBtn", b._vanishUI.transform).AddComponent<UIButton>() };
+		// the exits go back to the base; leaving for the menu saves the machine
+		b._mDesignExitBtn = button("machineDesignExit", b._vanishUI.transform, b, "backMain", "currentlyBase");
+		b._wDesignExitBtn = button("weaponDesignExit", b._vanishUI.transform, b, "backMain", "currentlyBase");
+		b._alertLockBtns = new UIButton[] { button("testPlayBtn", b._vanishUI.transform, b), button("saveBtn", b._vanishUI.transform, b, "moveMainmenu") };
 		b._mainSubIcons = new GameObject[] { Build.obj("mainIcon", g.transform), Build.obj("subIcon", g.transform, false) };
 		b._currentAnimEnabledMarker = objs("animMarker", 6, g.transform);
 

@@ -11,7 +11,6 @@ public class BuilderTests
 		config._usingDebug = false;
 		commonVariables._fleezeControl = 0;
 		commonVariables._buildRefreshing = 0;
-		commonVariables._asmCurrentBuildingIsMain = true;
 		commonVariables._partsCollisionError = 0;
 		commonVariables._alwaysRepaintMode = false;
 		machineBuilderUI._underHelpNum = 0;
@@ -30,7 +29,12 @@ public class BuilderTests
 		Assert.Equal("", b._alertLabel.text);
 		Assert.True(exitsOpen(b));
 
-		Game.run("click builder currentlyMachineDesign");
+		// the modules of the machine's code are counted, and counted again when it changes
+		Game.run("click builder currentlyMachineDesign", "frames 1");
+		Assert.Equal("MODULES 4 / 80", b._currentlyModulesNumber.text);
+		b._machineDesign._buildMachine._partsCode = "000100020003EDAL0105";
+		Game.run("frames 2");
+		Assert.Equal("MODULES 3 / 80", b._currentlyModulesNumber.text);
 		b._machineDesign._emitterNum = 2;
 		b._machineDesign._moduleNum = 81;
 		Game.run("frames 1");
@@ -65,7 +69,7 @@ public class BuilderTests
 	[Fact]
 	public void weaponAlertsFollowTheWeaponBeingDesigned () {
 		machineBuilderUI b = builder();
-		Game.run("click builder currentlyWeaponDesignL");
+		Game.run("click builder currentlyWeaponDesignL", "frames 10");
 		Assert.Equal(4, commonVariables._currentPlace);
 		Assert.Equal(2, b._machineDesign._moduleNum);
 		playerParameter._wAddWeight = 3000f;
@@ -77,21 +81,31 @@ public class BuilderTests
 		Assert.Equal("[Not enough capacity (Energy Reserves)]\n[Not viable - Not enough cooldown ability]\n[Maximum allowed data load of 4000]\n", b._alertLabel.text);
 		Assert.False(exitsOpen(b));
 
-		// back at the base the weapon alerts are off
-		Game.run("click builder currentlyBase", "frames 1");
+		// the locked exit refuses the click; once the weapon is viable it leads back to the base
+		string alerts = b._alertLabel.text;
+		Game.run("click builder currentlyBase", "click builder backMain", "frames 1");
+		Assert.Equal(4, commonVariables._currentPlace);
+		Assert.Equal(alerts, b._alertLabel.text);
+		playerParameter._wAddWeight = playerParameter._wAddCapacity = playerParameter._wAddBaseCooling = 0f;
+		Game.run("frames 1", "click builder currentlyBase", "click builder backMain", "frames 1");
+		Assert.Equal(2, commonVariables._currentPlace);
 		Assert.Equal("", b._alertLabel.text);
 		Game.noExceptions();
 	}
 
 	[Fact]
 	public void theMachineStatusPanelShowsValuesDifferencesAndBars () {
+		// the panel fills once the machine's build completes, and again after a main/sub switch
 		machineBuilderUI b = builder();
-		Game.run("click builder refreshRightUnderStatus", "frames 31");
+		Game.run("frames 40");
 		Assert.Equal("Shield Endurance: 20000", b._machineStatusLabels[0].text);
 		Assert.Equal("Data Load: 12000 / 12000", b._machineStatusLabels[1].text);
 		Assert.Equal("Lock-on Range: 350", b._machineStatusLabels[10].text);
-		Assert.Equal(Mathf.RoundToInt(20000f / 19400f * 220f), b._machineStatusBars[0].width);
-		Assert.Equal(Mathf.RoundToInt(playerParameter._maxSpeed / 175f * 220f), b._machineStatusBars[2].width);
+		Assert.Equal(227, b._machineStatusBars[0].width);
+		Assert.Equal(150, b._machineStatusBars[2].width);
+		b._machineStatusLabels[0].text = string.Empty;
+		Game.run("click builder switchMainSub", "seconds 3");
+		Assert.Equal("Shield Endurance: 20000", b._machineStatusLabels[0].text);
 
 		playerParameter._addThrust = 50f;
 		playerParameter._addMaxHealth = -1000;
@@ -106,7 +120,7 @@ public class BuilderTests
 	[Fact]
 	public void theWeaponPanelShowsValuesAndDifferences () {
 		machineBuilderUI b = builder();
-		Game.run("click builder currentlyWeaponDesignR", "click builder refreshRightUnderStatusWep");
+		Game.run("click builder currentlyWeaponDesignR", "frames 10");
 		Assert.Equal("Data Load: 1500", b._weaponStatusLabels[0].text);
 		Assert.Equal("Attack Power: 1000", b._weaponStatusLabels[2].text);
 		Assert.Equal("Recharge Time: 1.11s", b._weaponStatusLabels[4].text);
@@ -233,6 +247,11 @@ public class BuilderTests
 		Assert.Equal("30013002", PlayerPrefs.GetString("wepLCodeMain", ""));
 		Assert.Equal("IRIS", PlayerPrefs.GetString("machineNameMain", ""));
 		Assert.Equal("mainMenu", Host.sceneName);
+
+		// back in the builder it starts on the main machine
+		Game.run("click menu garageMvDesign", "frames 3");
+		Assert.True(commonVariables._asmCurrentBuildingIsMain);
+		Assert.Equal(playerParameter._partsCodeMain, Game.get<machineDesign>("machine")._buildMachine._partsCode);
 		Game.noExceptions();
 	}
 }

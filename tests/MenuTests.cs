@@ -30,6 +30,9 @@ public class MenuTests
 		Assert.Equal("12", m._mydataBreak.text);
 		Assert.Equal("[ARTIST GRADE] TRIAL MODE   [CAPITAL] $-----", m._playerInfomationLabel.text);
 		Assert.False(m._grandprixBtn.isEnabled);
+		Game.run("click menu loadSingleRaceGp", "seconds 1.1");
+		Assert.Equal(0f, m._singlePlayTw.factor);
+		Assert.NotEqual("BREAKARTS GRAND PRIX", m._singleTitleLabel.text);
 		Assert.Equal(playerParameter._partsCodeMain, m._buildMachine._partsCode);
 		Assert.Equal("[MAIN] STARTER", m._singleRaceMachineName.text);
 		Assert.Equal("WEIGHT " + (m._status._currentWeight + 3000f), m._singleRaceMachineWeight.text);
@@ -86,7 +89,12 @@ public class MenuTests
 	[Fact]
 	public void thePreviewSwitchesBetweenMainAndSubEveryTenSeconds () {
 		menuManageMain m = menu(1, 0);
-		Game.run("seconds 9.9");
+		// closing the single-play menu leaves the other panels as they are
+		Game.run("click menu loadSingleRaceUr", "seconds 1.1", "click menu closeSingleMenu", "seconds 1.1");
+		Assert.Equal(0f, m._titleTweenAlpha.factor);
+		Assert.Equal(1f, m._singlePlayTw.factor);
+		Assert.Equal(1f, m._svPanel.value);
+		Game.run("seconds 7.7");
 		Assert.Equal(playerParameter._partsCodeMain, m._buildMachine._partsCode);
 		bool loading = false;
 		for (int i = 0; i < 20; i++) {

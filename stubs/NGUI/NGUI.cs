@@ -1,5 +1,7 @@
 // Stand-in for the NGUI kit: widgets keep their text, fill, alpha and width; tweens move their value
-// from 'from' to 'to' over 'duration' seconds when played. Nothing is drawn.
+// from 'from' to 'to' over 'duration' seconds when played; buttons hold what they call on click. Nothing is
+// drawn.
+using System.Collections.Generic;
 using UnityEngine;
 
 public class UIWidget : MonoBehaviour
@@ -23,9 +25,21 @@ public class UITexture : UIWidget
 	public Texture mainTexture;
 }
 
+// what a button calls on click: a method of a script
+public class EventDelegate
+{
+	public MonoBehaviour target;
+	public string methodName;
+	public EventDelegate (MonoBehaviour target, string methodName) {
+		this.target = target;
+		this.methodName = methodName;
+	}
+}
+
 public class UIButton : MonoBehaviour
 {
 	public bool isEnabled = true;
+	public List<EventDelegate> onClick = new List<EventDelegate>();
 }
 
 public class UIInput : MonoBehaviour
