@@ -11,6 +11,9 @@
 //                                  refused when the buttons that call it are disabled
 //   show                           print the text of every active UILabel
 //   print PATH                     print a static field or a component field
+//   join NICK [STATE]              seat another client's player in the room (its state, not observing)
+//   leave NICK | disconnect        that player leaves the room; the connection drops
+//   rpc OBJECT METHOD ARGS...      a message from another client to a [PunRPC] method of the object
 using System;
 using System.Globalization;
 using System.Reflection;
@@ -51,8 +54,38 @@ public static class Commands
 			break;
 		case "print": Host.log.WriteLine(w[1] + " = " + text(get(w[1]))); break;
 		case "set": set(w[1], w[2]); break;
+		case "join":
+			PhotonPlayer p = PhotonNetwork.join(w[1]);
+			p.CustomProperties["obs"] = false;
+			p.CustomProperties["state"] = w.Length > 2 ? int.Parse(w[2]) : 0;
+			break;
+		case "leave":
+			foreach (PhotonPlayer q in PhotonNetwork.playerList) if (q.NickName == w[1]) PhotonNetwork.leave(q);
+			break;
+		case "disconnect": PhotonNetwork.Disconnect(); break;
+		case "rpc": rpc(w[1], w[2]); break;
 		default: Host.log.WriteLine("unknown command: " + w[0]); break;
 		}
+	}
+
+	// a message from another client: "METHOD ARGS..." to a [PunRPC] method of the object's scripts,
+	// each argument parsed by the method's parameter type
+	static void rpc (string obj, string call) {
+		GameObject g = find(obj);
+		if (g == null) { Host.log.WriteLine("no object " + obj); return; }
+		string[] a = call.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		foreach (MonoBehaviour mb in g.GetComponentsInChildren<MonoBehaviour>(true)) {
+			if (mb.gameObject != g) continue;
+			foreach (MethodInfo m in mb.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)) {
+				ParameterInfo[] ps = m.GetParameters();
+				if (m.Name != a[0] || m.GetCustomAttribute<PunRPC>() == null || ps.Length != a.Length - 1) continue;
+				object[] args = new object[ps.Length];
+				for (int i = 0; i < ps.Length; i++) args[i] = parse(ps[i].ParameterType, a[i + 1]);
+				g.GetComponent<PhotonView>().RPC(a[0], PhotonTargets.All, args);
+				return;
+			}
+		}
+		Host.log.WriteLine("no [PunRPC] " + a[0] + " with " + (a.Length - 1) + " arguments on " + obj);
 	}
 
 	static System.Collections.Generic.IEnumerable<UILabel> labels () {

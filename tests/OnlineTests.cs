@@ -97,6 +97,38 @@ public class OnlineTests
 	}
 
 	[Fact]
+	public void aPlayerWhoLeavesDuringLoadingLetsTheRaceStart () {
+		Game.run("join 2LATE 0");
+		try {
+			online();
+			Game.run("seconds 8");
+			Assert.Equal(0, commonVariables._cv_raceStatus);
+			Game.run("leave 2LATE");
+			Assert.True(Game.until(2, 20f));
+		} finally {
+			Game.run("leave 2LATE");
+			PhotonNetwork.offlineMode = true;
+		}
+		Game.noExceptions();
+	}
+
+	[Fact]
+	public void thePlayersShotDamagesACpuThatTheMasterClientRuns () {
+		online();
+		Assert.True(Game.until(2, 20f));
+		GameObject me = commonVariables._otherPlayers[0], cpu = commonVariables._otherPlayers[2];
+		Game.hold(me, new Vector3(300f, 3f, 0f));
+		Game.hold(cpu, new Vector3(300f, 3f, 150f));
+		Game.run("seconds 1.5", "mouse 0 down");
+		for (int i = 0; i < 60 && GameObject.Find("BLT_0ARTIST") == null; i++) Game.run("frames 1");
+		Game.run("mouse 0 up", "seconds 1.5");
+		machineStatus cs = cpu.GetComponent<machineStatus>();
+		Assert.Equal(cs._maxHealth - 1000, cs._currentHealth);
+		Game.noExceptions();
+		PhotonNetwork.offlineMode = true;
+	}
+
+	[Fact]
 	public void aDisconnectGoesBackToTheLobbyWithAnError () {
 		online();
 		Assert.True(Game.until(2, 20f));
@@ -113,39 +145,38 @@ public class OnlineTests
 	public void messagesFromOtherClientsReachTheirScripts () {
 		online();
 		Assert.True(Game.until(2, 20f));
-		GameObject me = commonVariables._otherPlayers[0], cpu = commonVariables._otherPlayers[2];
-		PhotonView mine = me.GetComponent<PhotonView>(), cpuView = cpu.GetComponent<PhotonView>();
+		GameObject cpu = commonVariables._otherPlayers[2];
 		machineStatus cs = cpu.GetComponent<machineStatus>();
 		statusManagement csm = cpu.GetComponent<statusManagement>();
 
 		// a shot that another client fired from this machine, with its error code
-		mine.RPC("fireWepL", PhotonTargets.All, true, Vector3.zero, "2CPU-07", "010");
+		Game.run("rpc 0ARTIST fireWepL true 0,0,0 2CPU-07 010");
 		Game.run("frames 1");
 		bulletSystem b = GameObject.Find("BLT_0ARTIST").GetComponent<bulletSystem>();
 		Assert.True(b._errDam && !b._errBst && !b._errOr);
 		Assert.True(b._targetObj == cpu.transform.Find("lockTarget").gameObject);
 		Assert.Equal(850, b._wepPow);
 
-		cpuView.RPC("sendDamage", PhotonTargets.All, 3000, Vector3.zero, 0f);
+		Game.run("rpc 2CPU-07 sendDamage 3000 0,0,0 0");
 		Game.run("frames 1");
 		Assert.Equal(cs._maxHealth - 3000, cs._currentHealth);
 		commonVariables._uiDam = commonVariables._uiHit = false;
-		mine.RPC("sendDam", PhotonTargets.All);
-		mine.RPC("sendHit", PhotonTargets.All);
+		Game.run("rpc 0ARTIST sendDam");
+		Game.run("rpc 0ARTIST sendHit");
 		Assert.True(commonVariables._uiDam && commonVariables._uiHit);
 
-		cpuView.RPC("syncReverseShift", PhotonTargets.All, true);
+		Game.run("rpc 2CPU-07 syncReverseShift true");
 		Assert.False(csm._currentFormIsMain);
 		Assert.Equal(cpu.GetComponent<machineBuildingData>()._partsCodeSub, csm._buildMachine._partsCode);
 		Game.run("seconds 1");
 
-		cpuView.RPC("syncAssist", PhotonTargets.All, new Vector3(0f, 50f, 0f), Vector3.up, "models/bullets/assist_cannon", 5000f);
+		Game.run("rpc 2CPU-07 syncAssist 0,50,0 0,1,0 models/bullets/assist_cannon 5000");
 		nonHitBombSystem n = GameObject.Find("assist_cannon(Clone)").GetComponent<nonHitBombSystem>();
 		Assert.Equal(5000f, n._pow);
 		Assert.False(n._isMine);
 
 		int left = cs._astRemainingSub[2];
-		cpuView.RPC("syncAssistLaser", PhotonTargets.All, 2);
+		Game.run("rpc 2CPU-07 syncAssistLaser 2");
 		Assert.Equal(left - 1, cs._astRemainingSub[2]);
 		Game.run("seconds 3.1");
 		Assert.True(cpu.transform.Find("assist3").GetComponent<assistSystem>()._chargeEffects.activeSelf);

@@ -58,8 +58,9 @@ public static class PhotonNetwork
 	public static bool isMasterClient { get { return true; } }
 
 	// the host seats another client's player in the room, or takes it out (PUN then tells every script)
+	static int _lastId = 1;
 	public static PhotonPlayer join (string nickName) {
-		PhotonPlayer p = new PhotonPlayer(_others.Count + 2);
+		PhotonPlayer p = new PhotonPlayer(++_lastId);
 		p.NickName = nickName;
 		_others.Add(p);
 		return p;
@@ -101,7 +102,8 @@ public class PhotonView : MonoBehaviour
 	public int ownerId;
 
 	public bool isSceneView { get { return ownerId == 0; } }
-	public PhotonPlayer owner { get { return PhotonNetwork.find(ownerId); } }
+	// the master client (the local player) owns the scene views
+	public PhotonPlayer owner { get { return isSceneView ? PhotonNetwork.player : PhotonNetwork.find(ownerId); } }
 	public bool isMine { get { return ownerId == PhotonNetwork.player.ID || ownerId == 0 && PhotonNetwork.isMasterClient; } }
 
 	public void RPC (string methodName, PhotonTargets target, params object[] parameters) {
