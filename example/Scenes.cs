@@ -47,7 +47,7 @@ public static class Scenes
 			Build.sphere(Build.at("gndOutInner" + i, onCourse(a, courseRadius - 70f, -50f)), 45f, false, Prefabs.gndOutLayer);
 		}
 
-		// walls (layer 14) along both edges, beyond the deceleration area
+		// walls on the wall layer along both edges, beyond the deceleration area
 		for (int i = 0; i < 60; i++) {
 			float a = tau * i / 60;
 			Build.sphere(Build.at("wallOuter" + i, onCourse(a, courseRadius + 145f, 3f)), 30f, false, Prefabs.wallLayer);

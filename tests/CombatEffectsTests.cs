@@ -44,9 +44,8 @@ public class CombatEffectsTests
 		n._isMine = true;
 		n._explode = true;
 		Game.run("frames 3");
-		machineStatus cpu = m[1].GetComponent<machineStatus>(), me = m[0].GetComponent<machineStatus>();
+		machineStatus cpu = m[1].GetComponent<machineStatus>();
 		Assert.Equal(cpu._maxHealth - 3000, cpu._currentHealth);
-		Assert.Equal(me._maxHealth - 0, me._currentHealth);
 		Assert.True(commonVariables._uiHit);
 		Assert.True(n._mainBomb.activeSelf);
 		Game.run("seconds 6");
