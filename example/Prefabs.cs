@@ -20,6 +20,17 @@ public static class Prefabs
 		Host.registerPrefab("models/bullets/assist_cannon", () => assistShot("assist_cannon", false));
 		Host.registerPrefab("models/bullets/assist_selfdestruct", () => assistShot("assist_selfdestruct", true));
 		Host.registerPrefab("Player3", player3);
+		// the sound clips SoundManager loads: blank placeholders, nothing is heard
+		sound("bgm_menu");
+		for (int i = 0; i < 20; i++) {
+			foreach (string s in new[] { "se", "voice0_", "voice_sp_", "bgm_course" }) sound(s + i.ToString("d2"));
+		}
+	}
+
+	static void sound (string name) {
+		AudioClip c = new AudioClip();
+		c.name = name;
+		Host.registerAsset("sounds/" + name, c);
 	}
 
 	// the effect a bullet leaves: slows the machines in its radius

@@ -26,8 +26,7 @@ public class SoundManager : MonoBehaviour {
 		AudioClip clip (string name) {
 				AudioClip c;
 				if (!_clips.TryGetValue(name, out c)) {
-						c = new AudioClip();
-						c.name = name;
+						c = Resources.Load("sounds/" + name) as AudioClip;
 						_clips[name] = c;
 				}
 				return c;

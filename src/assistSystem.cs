@@ -330,6 +330,7 @@ public class assistSystem : MonoBehaviour {
 			camFlash._flashSw = true;
 			forcefeedbackManage._powOneshot ++;
 		}
+		_laserMultiHitSaver = new string[6];
 		_isRunningLaser = true;
 		_laserEffects.SetActive(true);
 		yield return new WaitForSeconds(5);
@@ -350,10 +351,10 @@ public class assistSystem : MonoBehaviour {
 					if(commonVariables._cv_raceStatus == 2 || commonVariables._cv_raceStatus == 3){
 						//使用可能状態でアビリティキーの重複なし
 						if(_reloadTimer == 0 && _remaining > 0 && !_status._currentlyUsingAst[0] && !_status._currentlyUsingAst[1] && !_status._currentlyUsingAst[2]){
-							_reloadTimer = _reloadTime;
 							
 							if(_type == 0){
 								if(_aiFireCnnChk() && !_status._isTurned && !_status._enabledBst){
+									_reloadTimer = _reloadTime;
 									subUsableNum();
 									_status._currentlyUsingAst[_usingKeyNum - 1] = true;
 									StartCoroutine(fireCannonProcess());
@@ -372,6 +373,7 @@ public class assistSystem : MonoBehaviour {
 									}
 								}
 								if(_status._enabledOverride && Random.Range(0.0f, 1.0f) > 0.96f && _otherExist){
+									_reloadTimer = _reloadTime;
 									subUsableNum();
 									_status._currentlyUsingAst[_usingKeyNum - 1] = true;
 									selfDestruct();
@@ -380,6 +382,7 @@ public class assistSystem : MonoBehaviour {
 							}else if(_type == 3){
 								//重力砲
 								if(_aiLaserCheck() && Random.Range(0.0f, 1.0f) > 0.97f){
+									_reloadTimer = _reloadTime;
 									subUsableNum();
 									_status._currentlyUsingAst[_usingKeyNum - 1] = true;
 									StartCoroutine(fireGravCannon());

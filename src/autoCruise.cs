@@ -541,13 +541,13 @@ public class autoCruise : MonoBehaviour {
 
 					//animation
 					if ( !_machineStatus._animBrake) {
-						_sound._brakeSnd.volume = commonVariables._currentVelocity/300f*(config._sSEvol * 0.1f);
+						_sound._brakeSnd.volume = _machineStatus._currentVelocity/300f*(config._sSEvol * 0.1f);
 						_sound._brakeSnd.Play();
 					}
 					_machineStatus._animBrake = true;
 
 					//sound
-					_sound._cuizeSnd.volume = commonVariables._currentVelocity/200f*(config._sSEvol * 0.1f);
+					_sound._cuizeSnd.volume = _machineStatus._currentVelocity/200f*(config._sSEvol * 0.1f);
 
 					_sound._bstLoop.volume = 0f;
 				} else {
@@ -602,11 +602,15 @@ public class autoCruise : MonoBehaviour {
 					float _dstLckG = Vector3.Distance (_machineStatus._lockTarget.transform.position, gameObject.transform.position);
 					if (_dstLckG < _machineStatus._lockonRange * 0.35f ) {
 						_savingSpdLevel = 1;
+					} else {
+						_savingSpdLevel = 0;
 					}
 				} else if (_machineStatus._lockTargetBehind != null) {
 					float _dstLck2G = Vector3.Distance (_machineStatus._lockTargetBehind.transform.position, gameObject.transform.position);
 					if (_dstLck2G < _machineStatus._lockonRange *0.6f ) {
 						_savingSpdLevel = 1;
+					} else {
+						_savingSpdLevel = 0;
 					}
 				}else {
 					_savingSpdLevel = 0;

@@ -26,7 +26,7 @@ public class bombSystem : MonoBehaviour {
 		if(_useAddForce){
 			StartCoroutine(getMachines());
 		}else{
-			if(_parentTransform == null){
+			if(_parentTransform == null && _meshExp == null){
 				Destroy(this);
 			}
 		}

@@ -118,7 +118,7 @@ public class bulletSystem : MonoBehaviour {
 					}
 				}else if(_wepHomingable){
 					//誘導弾体の場合
-					transform.rotation = Quaternion.Lerp(Quaternion.LookRotation(_targetObj.transform.position - transform.position), transform.rotation, 0.8f * Time.deltaTime);
+					transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.LookRotation(_targetObj.transform.position - transform.position), 0.8f * Time.deltaTime);
 				}else{
 					//トレインレインの場合
 					transform.rotation = Quaternion.LookRotation(_targetObj.transform.position - transform.position);

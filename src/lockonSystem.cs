@@ -33,7 +33,7 @@ public class lockonSystem : MonoBehaviour
                 _timer = 0f;
                 _target = null;
                 _targetB = null;
-                float _nearDist = 0f;
+                float _nearDist = 9999f;
 
                 GameObject[] _allMachines = new GameObject[commonVariables._otherPlayers.Length + 1];
 
@@ -49,7 +49,7 @@ public class lockonSystem : MonoBehaviour
                         if (_hp > 0)
                         {
                             float _dist = Vector3.Distance(_go.transform.position, this.transform.position);
-                            if (_dist > _nearDist)
+                            if (_dist < _nearDist)
                             {
                                 float _tmpLR = playerParameter._lockonRange;
                                 if (!_isMine)

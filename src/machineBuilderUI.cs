@@ -1741,7 +1741,7 @@ public class machineBuilderUI : MonoBehaviour {
 		}
 		_weaponStatusLabels[9].text = _weaponStatusName[9] + (_x2).ToString("f2") + "s" + _stB + " ( " + (_x2 - _x).ToString("f2") + "s )";
 
-		_x = playerParameter._wBaseBulletSize * ((playerParameter._wPowCoe * 0.5f) + 1f);
+		_x = playerParameter._wBaseBulletSize * ((playerParameter._wPowCoe * 0.3f) + 1f);
 		_x2 = (playerParameter._wBaseBulletSize + playerParameter._wAddBaseBulletSize) * (((playerParameter._wPowCoe + playerParameter._wAddPowCoe) * 0.3f) + 1f);
 		if (_x2 - _x >= 0f) {
 			_stB = "[00ccff]";

@@ -617,15 +617,15 @@ public class menuManageMain : MonoBehaviour {
 
     public void settingBtn03over() {
         this.settingTitleCursor();
-        this._settingMenuCursors[2].SetActive(true);
-        this._descriptionLabels[3].text = this._descriptionTexts[13];
-        this._descriptionBoxes[3].SetActive(true);
+        this._settingMenuCursors[3].SetActive(true);
+        this._descriptionLabels[4].text = this._descriptionTexts[13];
+        this._descriptionBoxes[4].SetActive(true);
         SoundManager.Instance.PlaySE(3);
     }
 
     public void settingBtn03out() {
         this.settingTitleCursor();
-        this._descriptionBoxes[3].SetActive(false);
+        this._descriptionBoxes[4].SetActive(false);
     }
 
     private void settingTitleCursor() {

@@ -31,7 +31,7 @@ public class moveMouse : MonoBehaviour {
 			transform.parent = _target._miscObj.transform;
 			yield return null;
 			//座標同期
-			transform.localPosition = _target._miscObj.transform.localPosition;
+			transform.localPosition = Vector3.zero;
 			transform.localRotation = Quaternion.identity;
 		}
 	}

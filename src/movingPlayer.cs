@@ -553,7 +553,7 @@ public class movingPlayer : MonoBehaviour
 
                     if (_yAxis < -0.5f || commonVariables._jkrState == 1)
                     {
-                        float _tmpBreaking = 1f - (1f + _yAxis);
+                        float _tmpBreaking = commonVariables._jkrState == 1 ? 1f : 1f - (1f + _yAxis);
                         {
                             myRigid.AddForce(-myRigid.velocity.normalized * 1000f * adjustValue._adf_brake * _tmpBreaking * _machineStatus._brakingCoe);
                             if (!_machineStatus._animBrake)

@@ -43,7 +43,7 @@ public class nonHitBombSystem : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update () {
-		if (_explode || transform.position.y < 0f) {
+		if (_explode || transform.position.y * _upOrDown < 0f) {
 			if (_state == 0) {
 				_state = 1;
 				_myRigid.isKinematic = true;

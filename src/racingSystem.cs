@@ -208,6 +208,7 @@ public class racingSystem : MonoBehaviour
 										{
 												int _loadCount = 0;
 												int _completeStateCount = 0;
+												int _racerCount = 0;
 											
 												for(int i = 0;i < PhotonNetwork.room.PlayerCount;i++)
 												{
@@ -216,6 +217,7 @@ public class racingSystem : MonoBehaviour
 														//観戦モード中のプレイヤーは無視
 														if(!(bool)_aryCustomProperties["obs"])
 														{
+																_racerCount++;
 																if((int)_aryCustomProperties["state"] == 1)
 																{
 																		_loadCount++;
@@ -228,13 +230,13 @@ public class racingSystem : MonoBehaviour
 														}
 												}
 											
-												if(_completeStateCount >= PhotonNetwork.room.PlayerCount && PhotonNetwork.isMasterClient)
+												if(_completeStateCount >= _racerCount && PhotonNetwork.isMasterClient)
 												{
 														_photonView.RPC("sendStart",PhotonTargets.All);
 														Debug.Log("#MACHINE LORDED");
 												}
 											
-												if(_loadCount >= PhotonNetwork.room.PlayerCount && !_machineLoadOnce)
+												if(_loadCount >= _racerCount && !_machineLoadOnce)
 												{
 														 _machineLoadOnce = true;
 														Debug.Log("#RACE SCENE LORDED");
@@ -733,6 +735,7 @@ public class racingSystem : MonoBehaviour
 			bucket.Query(query,delegate(KiiQueryResult<KiiObject> result, Exception e) {
 					if ( e != null ) {
 						Debug.Log("Rank update error\n" + e.ToString());
+						chk = true;
 						_saveChk = true;
 						return;
 					}
@@ -810,13 +813,19 @@ public class racingSystem : MonoBehaviour
 					{
 							Debug.Log("Rank count error");
 							rank = 999999;
+							_saveChk = true;
 							return;
 					}
 					rank = count;
+					_saveChk = true;
 			});
 					
 
 			yield return new WaitForSeconds(1.0f);
+			while(!_saveChk)
+			{
+					yield return null;
+			}
 
 			if(rank == 0)
 			{

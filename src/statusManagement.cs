@@ -674,6 +674,6 @@ public class statusManagement : MonoBehaviour {
 		_sender._pv.RPC("sendDamage",_sender._pv.owner,d,v,w);
 	}
 	public void sendDamageCPU (int d,Vector3 v,float w) {
-		_sender._pv.RPC("sendDamage",_sender._pv.owner,d,v,w);
+		_sender._pv.RPC("sendDamage",PhotonTargets.MasterClient,d,v,w);
 	}
 }

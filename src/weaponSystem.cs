@@ -767,6 +767,7 @@ public class weaponSystem : MonoBehaviour {
 			_bullet._myRigid = _machineStatus.gameObject.GetComponent<Rigidbody>();
 			_bullet._parentTransform = _mouse[0].transform;
 			_bullet._startVec = _vel;
+			_bladeBullet = _newBullet;
 		}else{
 			_bullet._wepHomingable = _wepHomingable;
 			_bullet._wepLockonable = _wepLockonable;

@@ -33,7 +33,7 @@ namespace UnityEngine
 		static List<GameObject> _objects = new List<GameObject>();
 		static readonly List<Coroutine> _coroutines = new List<Coroutine>();
 		static readonly List<KeyValuePair<Object, float>> _destroyQueue = new List<KeyValuePair<Object, float>>();
-		static readonly Dictionary<string, GameObject> _prefabs = new Dictionary<string, GameObject>();
+		static readonly Dictionary<string, Object> _prefabs = new Dictionary<string, Object>();
 		static readonly Dictionary<string, Action> _scenes = new Dictionary<string, Action>();
 		static readonly Dictionary<(Type, string, int), MethodInfo> _methods = new Dictionary<(Type, string, int), MethodInfo>();
 		static readonly List<Component> _components = new List<Component>();
@@ -65,9 +65,11 @@ namespace UnityEngine
 				_prefabBuilding = was;
 			}
 		}
-		internal static GameObject loadPrefab (string path) {
-			GameObject g;
-			return _prefabs.TryGetValue(path, out g) ? g : null;
+		// an asset (a sound clip) loaded by Resources.Load(path)
+		public static void registerAsset (string path, Object asset) { _prefabs[path] = asset; }
+		internal static Object loadPrefab (string path) {
+			Object o;
+			return _prefabs.TryGetValue(path, out o) ? o : null;
 		}
 
 		public static void loadScene (string name) {
