@@ -111,6 +111,14 @@ public class AssistTests
 		Assert.Equal(cpu._maxHealth - 10000, cpu._currentHealth);
 		Game.run("seconds 2.1");
 		Assert.False(a._laserEffects.activeSelf);
+
+		// a second shot hits it again
+		m[0].GetComponent<machineStatus>()._astRemaining[2] = 1;
+		cpu._currentHealth = cpu._maxHealth;
+		Game.run("seconds 10");
+		press(3);
+		Game.run("seconds 8");
+		Assert.Equal(cpu._maxHealth - 10000, cpu._currentHealth);
 		Game.noExceptions();
 	}
 

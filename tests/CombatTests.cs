@@ -23,9 +23,13 @@ public class CombatTests
 
 	[Fact]
 	public void lockOnTakesTargetsInRangeAndInFront () {
-		GameObject[] m = Game.duel(150f);
+		GameObject[] m = Game.duel(150f, 3);
+		// the nearest of two machines in front
+		GameObject far = commonVariables._otherPlayers[2];
+		Game.hold(far, new Vector3(420f, 3f, 250f));
 		Game.run("seconds 0.6");
 		Assert.True(commonVariables._lockTarget == m[1]);
+		Game.hold(far, new Vector3(150f, 3f, -260f));
 		machineStatus cpu = m[1].GetComponent<machineStatus>();
 		Assert.True(cpu._lockTarget == null);
 		Assert.True(cpu._lockTargetBehind == m[0]);
@@ -70,6 +74,7 @@ public class CombatTests
 		Assert.Equal("models/bullets/bullet01", wl._wepBulletName);
 		// after the weapon's build the fire mouse sits on its top part's bone
 		Assert.Equal("bone", wl._mouse[0].parent.name);
+		Assert.Equal(wl._mouse[0].parent.position, wl._mouse[0].position);
 
 		Game.run("mouse 0 down");
 		GameObject shot = null;
