@@ -33,6 +33,12 @@ public class CombatEffectsTests
 		Game.run("frames 10");
 		Assert.Equal(50f, m[0].GetComponent<Rigidbody>().velocity.z, 2);
 		Assert.Equal(50f, m[1].GetComponent<Rigidbody>().velocity.z, 2);
+
+		// a blast that moves no machine still explodes its mesh
+		bs = spawn("effects/bomb", new Vector3(300f, 3f, 30f)).GetComponent<bombSystem>();
+		bs._useAddForce = false;
+		Game.run("frames 5");
+		Assert.Equal(1, bs._meshExp.explodeCount);
 		Game.noExceptions();
 	}
 
@@ -50,6 +56,14 @@ public class CombatEffectsTests
 		Assert.True(n._mainBomb.activeSelf);
 		Game.run("seconds 6");
 		Assert.True(n == null);
+
+		// one below zero (off the course, where the ground lies lower) falls upward and explodes at zero
+		n = spawn("models/bullets/assist_cannon", new Vector3(2000f, -5f, 0f)).GetComponent<nonHitBombSystem>();
+		Game.run("frames 5");
+		Assert.False(n._mainBomb.activeSelf);
+		Game.run("seconds 3");
+		Assert.True(n._mainBomb.activeSelf);
+		Assert.True(n.transform.position.y >= 0f);
 		Game.noExceptions();
 	}
 

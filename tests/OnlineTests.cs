@@ -99,6 +99,9 @@ public class OnlineTests
 	[Fact]
 	public void aPlayerWhoLeavesDuringLoadingLetsTheRaceStart () {
 		Game.run("join 2LATE 0");
+		// a spectator in the room does not hold the race
+		PhotonPlayer watcher = PhotonNetwork.join("3WATCH");
+		watcher.CustomProperties["obs"] = true;
 		try {
 			online();
 			Game.run("seconds 8");
@@ -107,6 +110,7 @@ public class OnlineTests
 			Assert.True(Game.until(2, 20f));
 		} finally {
 			Game.run("leave 2LATE");
+			PhotonNetwork.leave(watcher);
 			PhotonNetwork.offlineMode = true;
 		}
 		Game.noExceptions();
