@@ -39,6 +39,18 @@ public class CombatEffectsTests
 		bs._useAddForce = false;
 		Game.run("frames 5");
 		Assert.Equal(1, bs._meshExp.explodeCount);
+
+		// a homing shot turns toward its target a little each step
+		Game.hold(m[1], new Vector3(400f, 3f, 150f));
+		shot = spawn("models/bullets/bullet01", new Vector3(300f, 3f, 10f));
+		b = shot.GetComponent<bulletSystem>();
+		b._wepHomingable = true;
+		b._targetObj = m[1];
+		b._startVec = new Vector3(0f, 0f, 100f);
+		b._deathTime = 3f;
+		b.initBullet();
+		Game.run("frames 1");
+		Assert.InRange(shot.transform.forward.x, 0.002f, 0.035f);
 		Game.noExceptions();
 	}
 
