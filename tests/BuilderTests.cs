@@ -130,6 +130,10 @@ public class BuilderTests
 		Assert.Equal("Attack Power: 1500[00ccff] ( 500 )", b._weaponStatusLabels[2].text);
 		Assert.Equal("Attack Energy Consumption: 150[ff0000] ( 50 )", b._weaponStatusLabels[17].text);
 		Assert.Equal(Mathf.RoundToInt(1500f / 2000f * 220f), b._weaponStatusBars[2].width);
+		// a power coefficient that the parts do not change leaves the shot size as it was
+		playerParameter._wPowCoe = 1f;
+		Game.run("click builder refreshRightUnderStatusAssembleWep", "frames 31");
+		Assert.EndsWith("[00ccff] ( 0.00 )", b._weaponStatusLabels[10].text);
 		Game.noExceptions();
 	}
 
