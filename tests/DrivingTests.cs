@@ -143,6 +143,22 @@ public class DrivingTests
 	}
 
 	[Fact]
+	public void aCpuThatSavesSpeedBehindACloseTargetBoostsAgainOnceItIsFar () {
+		GameObject[] m = Game.duel(-100f);
+		autoCruise ac = m[1].GetComponent<autoCruise>();
+		ac._pAiCharacter = 4;
+		System.Reflection.FieldInfo saving = typeof(autoCruise).GetField("_savingSpdLevel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+		Game.run("seconds 1");
+		Assert.Equal(1, saving.GetValue(ac));
+		// still locked, out of the saving distance
+		Game.hold(m[0], new Vector3(300f, 3f, 250f));
+		Game.run("seconds 1");
+		Assert.True(m[1].GetComponent<machineStatus>()._lockTarget == m[0]);
+		Assert.Equal(0, saving.GetValue(ac));
+		Game.noExceptions();
+	}
+
+	[Fact]
 	public void machineValuesAreBackedUpForMainAndSub () {
 		machineStatus s = soloRace().GetComponent<machineStatus>();
 		Assert.Equal(playerParameter._thrust, s._rsParamBackupMain[16]);

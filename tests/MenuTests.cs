@@ -120,7 +120,8 @@ public class MenuTests
 		Game.run("click menu titleBtn03over");
 		Assert.True(m._titleMenuCursors[2].activeSelf);
 		Assert.Equal("Time Attack mode. Try to become the fastest artist in BreakArts.", m._descriptionLabels[2].text);
-		Assert.Equal("se03", SoundManager.Instance._se.clip.name);
+		// the clip is the sound asset
+		Assert.Same(Resources.Load("sounds/se03"), SoundManager.Instance._se.clip);
 		Game.run("click menu titleBtn03out");
 		Assert.False(m._descriptionBoxes[2].activeSelf);
 
