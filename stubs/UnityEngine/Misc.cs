@@ -1,5 +1,5 @@
 // Stand-in for the rest of UnityEngine that the scripts touch: time, input held by the host, logging,
-// PlayerPrefs in memory, Resources (prefabs the host registered), and components that only keep the
+// PlayerPrefs in memory, Resources (prefabs and sound clips the host registered), and components that only keep the
 // values they are given (Animator, AudioSource, ParticleSystem, Light, Camera, materials, textures).
 // Nothing is drawn or heard.
 using System;
