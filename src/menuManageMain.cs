@@ -251,7 +251,7 @@ public class menuManageMain : MonoBehaviour {
         this.refreshDescriptionTextData();
         this.refreshMydata();
         this.checkAchieve();
-        base.StartCoroutine(this.lvupAndSecretCheck());
+        StartCoroutine(this.lvupAndSecretCheck());
     }
 
     public void refreshDescriptionTextData() {
@@ -269,39 +269,39 @@ public class menuManageMain : MonoBehaviour {
     }
 
     private void checkAchieve() {
-        int num = playerParameter.checkPlayableClass(true);
-        int num2 = playerParameter.checkPlayableClass(false);
-        if (num == 27) {
+        int _gpClasses = playerParameter.checkPlayableClass(true);
+        int _allClasses = playerParameter.checkPlayableClass(false);
+        if (_gpClasses == 27) {
             SteamAchievements.UnlockAchievement("ACHIEVEMENT_16");
-        } else if (num == 30) {
+        } else if (_gpClasses == 30) {
             SteamAchievements.UnlockAchievement("ACHIEVEMENT_18");
         }
-        if (num2 == 108) {
+        if (_allClasses == 108) {
             SteamAchievements.UnlockAchievement("ACHIEVEMENT_15");
-        } else if (num2 == 120) {
+        } else if (_allClasses == 120) {
             SteamAchievements.UnlockAchievement("ACHIEVEMENT_17");
         }
         bool achieved;
-        bool flag = false;
+        bool _anyLocked = false;
         for (int i = 1; i <= 18; i++) {
             if (SteamAchievements.GetAchievement("ACHIEVEMENT_" + i.ToString("d2"), out achieved)) {
                 if (!achieved) {
-                    flag = true;
+                    _anyLocked = true;
                 }
             } else {
-                flag = true;
+                _anyLocked = true;
             }
         }
-        if (!flag) {
+        if (!_anyLocked) {
             SteamAchievements.UnlockAchievement("ACHIEVEMENT_20");
         }
     }
 
     private IEnumerator lvupAndSecretCheck() {
-        int _tMoney = playerParameter._currentGrade* playerParameter._currentGrade* playerParameter._currentGrade* 3500 + Mathf.RoundToInt(Mathf.Pow((float)(playerParameter._currentGrade - 1), 3f) * 3500f);
+        int _tMoney = playerParameter._currentGrade* playerParameter._currentGrade* playerParameter._currentGrade* 3500 + Mathf.RoundToInt(Mathf.Pow(playerParameter._currentGrade - 1, 3f) * 3500f);
         if (_tMoney <= playerParameter._currentMoney && playerParameter._currentGrade != 10) {
             playerParameter._currentGrade++;
-            _tMoney = playerParameter._currentGrade* playerParameter._currentGrade* playerParameter._currentGrade* 3500 + Mathf.RoundToInt(Mathf.Pow((float)(playerParameter._currentGrade - 1), 3f) * 3500f);
+            _tMoney = playerParameter._currentGrade* playerParameter._currentGrade* playerParameter._currentGrade* 3500 + Mathf.RoundToInt(Mathf.Pow(playerParameter._currentGrade - 1, 3f) * 3500f);
             this._lvWidgetTw.PlayForward();
             this._lvLvuObj.SetActive(true);
             yield return new WaitForSeconds(4f);
@@ -337,9 +337,9 @@ public class menuManageMain : MonoBehaviour {
             yield return new WaitForSeconds(4f);
             this._lvWidgetTw.PlayReverse();
         }
-        float _ngp = (float)playerParameter._currentMoney / (float)_tMoney * 100f;
+        float _ngp = (float)playerParameter._currentMoney / _tMoney * 100f;
         if (!config._trialMode) {
-            this._playerInfomationLabel.text = string.Concat("[ARTIST GRADE] ", this._playerRankCodes[playerParameter._currentGrade], "   [CAPITAL] $", playerParameter._currentMoney, " ( ", _ngp.ToString("f0"), "% )");
+            this._playerInfomationLabel.text = "[ARTIST GRADE] " + this._playerRankCodes[playerParameter._currentGrade] + "   [CAPITAL] $" + playerParameter._currentMoney + " ( " + _ngp.ToString("f0") + "% )";
         } else {
             this._playerInfomationLabel.text = "[ARTIST GRADE] " + this._playerRankCodes[0] + "   [CAPITAL] $-----";
         }
@@ -351,15 +351,14 @@ public class menuManageMain : MonoBehaviour {
     private void Update() {
         if (!this._runningMachineChange) {
             this._runningMachineChange = true;
-            base.StartCoroutine(this.changeMachineMainSub());
+            StartCoroutine(this.changeMachineMainSub());
         }
         if (this._currentlyShowMain) {
             this._singleRaceMachineName.text = "[MAIN] " + playerParameter._machineNameMain;
         } else {
             this._singleRaceMachineName.text = "[SUB] " + playerParameter._machineNameSub;
         }
-        string text = "WEIGHT " + (this._status._currentWeight + playerParameter._wWeightL + playerParameter._wWeightR);
-        this._singleRaceMachineWeight.text = text;
+        this._singleRaceMachineWeight.text = "WEIGHT " + (this._status._currentWeight + playerParameter._wWeightL + playerParameter._wWeightR);
         if (commonVariables._fleezeControl > 0 && this._svPanel.value >= 1f) {
             this._loadingObj.SetActive(true);
         } else {
@@ -372,11 +371,11 @@ public class menuManageMain : MonoBehaviour {
             }
             if (Input.GetKeyDown(KeyCode.F1)) {
                 playerParameter._currentRating += 100;
-                Debug.Log(string.Concat("Set Rating: ", playerParameter._currentRating));
+                Debug.Log("Set Rating: " + playerParameter._currentRating);
             }
             if (Input.GetKeyDown(KeyCode.F2)) {
                 playerParameter._currentRating -= 100;
-                Debug.Log(string.Concat("Set Rating: ", playerParameter._currentRating));
+                Debug.Log("Set Rating: " + playerParameter._currentRating);
             }
             if (Input.GetKey(KeyCode.LeftControl) && Input.GetKeyDown(KeyCode.F9)) {
                 config._alwaysSpVoice = true;
@@ -519,7 +518,7 @@ public class menuManageMain : MonoBehaviour {
     }
 
     public void garageBtn00over() {
-        this.garageTitleCursor();
+        this.resetGarageCursor();
         this._garageMenuCursors[0].SetActive(true);
         this._descriptionLabels[1].text = this._descriptionTexts[6];
         this._descriptionBoxes[1].SetActive(true);
@@ -527,12 +526,12 @@ public class menuManageMain : MonoBehaviour {
     }
 
     public void garageBtn00out() {
-        this.garageTitleCursor();
+        this.resetGarageCursor();
         this._descriptionBoxes[1].SetActive(false);
     }
 
     public void garageBtn01over() {
-        this.garageTitleCursor();
+        this.resetGarageCursor();
         this._garageMenuCursors[1].SetActive(true);
         this._descriptionLabels[2].text = this._descriptionTexts[7];
         this._descriptionBoxes[2].SetActive(true);
@@ -540,12 +539,12 @@ public class menuManageMain : MonoBehaviour {
     }
 
     public void garageBtn01out() {
-        this.garageTitleCursor();
+        this.resetGarageCursor();
         this._descriptionBoxes[2].SetActive(false);
     }
 
     public void garageBtn02over() {
-        this.garageTitleCursor();
+        this.resetGarageCursor();
         this._garageMenuCursors[2].SetActive(true);
         this._descriptionLabels[3].text = this._descriptionTexts[8];
         this._descriptionBoxes[3].SetActive(true);
@@ -553,12 +552,12 @@ public class menuManageMain : MonoBehaviour {
     }
 
     public void garageBtn02out() {
-        this.garageTitleCursor();
+        this.resetGarageCursor();
         this._descriptionBoxes[3].SetActive(false);
     }
 
     public void garageBtn03over() {
-        this.garageTitleCursor();
+        this.resetGarageCursor();
         this._garageMenuCursors[3].SetActive(true);
         this._descriptionLabels[4].text = this._descriptionTexts[9];
         this._descriptionBoxes[4].SetActive(true);
@@ -566,18 +565,18 @@ public class menuManageMain : MonoBehaviour {
     }
 
     public void garageBtn03out() {
-        this.garageTitleCursor();
+        this.resetGarageCursor();
         this._descriptionBoxes[4].SetActive(false);
     }
 
-    private void garageTitleCursor() {
+    private void resetGarageCursor() {
         for (int i = 0; i < this._garageMenuCursors.Length; i++) {
             this._garageMenuCursors[i].SetActive(false);
         }
     }
 
     public void settingBtn00over() {
-        this.settingTitleCursor();
+        this.resetSettingCursor();
         this._settingMenuCursors[0].SetActive(true);
         this._descriptionLabels[1].text = this._descriptionTexts[10];
         this._descriptionBoxes[1].SetActive(true);
@@ -585,12 +584,12 @@ public class menuManageMain : MonoBehaviour {
     }
 
     public void settingBtn00out() {
-        this.settingTitleCursor();
+        this.resetSettingCursor();
         this._descriptionBoxes[1].SetActive(false);
     }
 
     public void settingBtn01over() {
-        this.settingTitleCursor();
+        this.resetSettingCursor();
         this._settingMenuCursors[1].SetActive(true);
         this._descriptionLabels[2].text = this._descriptionTexts[11];
         this._descriptionBoxes[2].SetActive(true);
@@ -598,12 +597,12 @@ public class menuManageMain : MonoBehaviour {
     }
 
     public void settingBtn01out() {
-        this.settingTitleCursor();
+        this.resetSettingCursor();
         this._descriptionBoxes[2].SetActive(false);
     }
 
     public void settingBtn02over() {
-        this.settingTitleCursor();
+        this.resetSettingCursor();
         this._settingMenuCursors[2].SetActive(true);
         this._descriptionLabels[3].text = this._descriptionTexts[12];
         this._descriptionBoxes[3].SetActive(true);
@@ -611,12 +610,12 @@ public class menuManageMain : MonoBehaviour {
     }
 
     public void settingBtn02out() {
-        this.settingTitleCursor();
+        this.resetSettingCursor();
         this._descriptionBoxes[3].SetActive(false);
     }
 
     public void settingBtn03over() {
-        this.settingTitleCursor();
+        this.resetSettingCursor();
         this._settingMenuCursors[3].SetActive(true);
         this._descriptionLabels[4].text = this._descriptionTexts[13];
         this._descriptionBoxes[4].SetActive(true);
@@ -624,11 +623,11 @@ public class menuManageMain : MonoBehaviour {
     }
 
     public void settingBtn03out() {
-        this.settingTitleCursor();
+        this.resetSettingCursor();
         this._descriptionBoxes[4].SetActive(false);
     }
 
-    private void settingTitleCursor() {
+    private void resetSettingCursor() {
         for (int i = 0; i < this._settingMenuCursors.Length; i++) {
             this._settingMenuCursors[i].SetActive(false);
         }
