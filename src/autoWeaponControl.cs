@@ -40,7 +40,7 @@ public class autoWeaponControl : MonoBehaviour {
 				}else{
 					if(_weaponSystem._wepHomingable){
 						if(_machineStatus._lockTarget != null && _machineStatus._lockProgress >= 1.0f){
-							if(0.48000002f >= Mathf.Abs(_machineStatus._lockonAngle)){
+							if(0.48f >= Mathf.Abs(_machineStatus._lockonAngle)){
 								_delayTimer += Time.deltaTime;
 								if(_delayTimer > _wepFireDelay){
 									_weaponSystem._requetFire = true;
@@ -66,7 +66,7 @@ public class autoWeaponControl : MonoBehaviour {
 				//にぎりつぶす（腕）
 				if(_weaponSystem._wepHomingable){
 					if(_machineStatus._lockTarget != null && _machineStatus._lockProgress >= 1.0f){
-						if(0.48000002f >= Mathf.Abs(_machineStatus._lockonAngle)){
+						if(0.48f >= Mathf.Abs(_machineStatus._lockonAngle)){
 							_delayTimer += Time.deltaTime;
 							if(_delayTimer > _wepFireDelay){
 								_weaponSystem._requetFire = true;

@@ -178,19 +178,19 @@ public class lockonSystem : MonoBehaviour
             }
             else
             {
-                float _cpuLebelCoe = _aiMaster._cpuLevel*0.1f;
-                _cpuLebelCoe -= 1f;
-                _cpuLebelCoe *= 0.5f;
-                _cpuLebelCoe += 1f;
+                float _cpuLevelCoe = _aiMaster._cpuLevel*0.1f;
+                _cpuLevelCoe -= 1f;
+                _cpuLevelCoe *= 0.5f;
+                _cpuLevelCoe += 1f;
                 if (_machineStatus._lockTarget != null)
                 {
                     if (!_machineStatus._enabledOverride)
                     {
-                        _lockTimer += Time.deltaTime * _machineStatus._processingSpeed * _cpuLebelCoe;
+                        _lockTimer += Time.deltaTime * _machineStatus._processingSpeed * _cpuLevelCoe;
                     }
                     else
                     {
-                        _lockTimer += Time.deltaTime * _machineStatus._processingSpeed * 2f * _cpuLebelCoe;
+                        _lockTimer += Time.deltaTime * _machineStatus._processingSpeed * 2f * _cpuLevelCoe;
                     }
 
                     if (_lockTimer > 100f)

@@ -14,7 +14,7 @@ public class moreInfomationAstUI : MonoBehaviour {
 	private statusManagement _sManage;
 	private void Update () {
 		if(_status != null){
-			float _shieldAmt = (float)_status._currentHealth / (float)_status._maxHealth;
+			float _shieldAmt = (float)_status._currentHealth / _status._maxHealth;
 			_shield.fillAmount = Mathf.Lerp(_shield.fillAmount, _shieldAmt, 0.5f * Time.deltaTime);
 			
 			float _enAmt = _status._currentEnergy / _status._maxEnergy;
@@ -52,7 +52,7 @@ public class moreInfomationAstUI : MonoBehaviour {
 		_status = commonVariables._lockTarget.GetComponent<machineStatus>();
 		_sManage = commonVariables._lockTarget.GetComponent<statusManagement>();
 		if(_status != null){
-			float _shieldAmt = (float)_status._currentHealth / (float)_status._maxHealth;
+			float _shieldAmt = (float)_status._currentHealth / _status._maxHealth;
 			_shield.fillAmount = _shieldAmt;
 			
 			float _enAmt = _status._currentEnergy / _status._maxEnergy;

@@ -547,8 +547,7 @@ public class movingPlayer : MonoBehaviour
                     }
                     if (commonVariables._enabledOverride || _machineStatus._currentHealth > 0)
                     {
-                        float _corneringVal = _xAxis;
-                        myRigid.AddTorque(transform.TransformDirection(Vector3.up) * _cornering * myRigid.mass * _corneringVal * adjustValue._adj_cornering*_tmpCCoe);
+                        myRigid.AddTorque(transform.TransformDirection(Vector3.up) * _cornering * myRigid.mass * _xAxis * adjustValue._adj_cornering*_tmpCCoe);
                     }
 
                     if (_yAxis < -0.5f || commonVariables._jkrState == 1)

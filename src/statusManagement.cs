@@ -67,7 +67,7 @@ public class statusManagement : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-		if (commonVariables._cv_raceStatus == 2 || commonVariables._cv_raceStatus == 3) {
+		if (commonVariables._cv_raceStatus == (int)tmpRaceStatus.START || commonVariables._cv_raceStatus == (int)tmpRaceStatus.PLAYING) {
 			#region OR回復系
 
 			//オーバーライズ回復
@@ -218,13 +218,13 @@ public class statusManagement : MonoBehaviour {
 					} else {
                         Debug.Log("Shock Value: " + (_shockVec * 30 * _shockWeight).magnitude);
 						_myRigid.AddForce(_shockVec * 30 * _shockWeight,ForceMode.Impulse);
-						StartCoroutine(anglerVelocityReduce());
+						StartCoroutine(angularVelocityReduce());
 					}
 					_shockVec = new Vector3(0,0,0);
 					
 					//画面演出
 
-					float _damRate = (float)_damageValue / (float)playerParameter._maxHealth;
+					float _damRate = (float)_damageValue / playerParameter._maxHealth;
 					camFlash._flashSw = true;
 					if (_damRate >= 0.3f) {
 						camFlash._shakeSw = true;
@@ -260,7 +260,7 @@ public class statusManagement : MonoBehaviour {
 						_machineStatus._currentEnergy += (_machineStatus._absorbEnergy * 0.01f) * _damageValue;
 						if (_machineStatus._currentEnergy > _machineStatus._maxEnergy) _machineStatus._currentEnergy = _machineStatus._maxEnergy;
 					}
-					float _damRate = (float)_damageValue / (float)_machineStatus._maxHealth;
+					float _damRate = (float)_damageValue / _machineStatus._maxHealth;
 					if (_damRate >= 0.3f) {
 						_sound._damageLarge.Play();
 					}else{
@@ -273,7 +273,7 @@ public class statusManagement : MonoBehaviour {
 						_myRigid.AddForce(_brakeVec * 10,ForceMode.Impulse);
 					} else {
 						_myRigid.AddForce(_shockVec * 30 * _shockWeight,ForceMode.Impulse);
-						StartCoroutine(anglerVelocityReduce());
+						StartCoroutine(angularVelocityReduce());
 					}
 					_shockVec = new Vector3(0,0,0);
 
@@ -537,7 +537,7 @@ public class statusManagement : MonoBehaviour {
 		_shockWeight = 0.0f;
 	}
 
-	IEnumerator anglerVelocityReduce () {
+	IEnumerator angularVelocityReduce () {
 		yield return null;
 		_myRigid.angularVelocity = new Vector3(0,_myRigid.angularVelocity.y * 0.2f,0);
 	}
