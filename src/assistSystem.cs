@@ -59,7 +59,7 @@ public class assistSystem : MonoBehaviour {
 		//メイン処理
 		if(commonVariables._currentPlace == 1){
 			if(_status != null){
-				if(commonVariables._cv_raceStatus == 2 || commonVariables._cv_raceStatus == 3){
+				if(commonVariables._cv_raceStatus == (int)tmpRaceStatus.START || commonVariables._cv_raceStatus == (int)tmpRaceStatus.PLAYING){
 					if(_status._currentHealth > 0 || _status._enabledOverride){
 						if(!_status._isShifting){
 							//アビリティ使用ボタンの入力を判定
@@ -348,7 +348,7 @@ public class assistSystem : MonoBehaviour {
 			yield return new WaitForSeconds(Random.Range(0.1f, 0.3f));
 			if(commonVariables._currentPlace == 1){
 				if(_status != null){
-					if(commonVariables._cv_raceStatus == 2 || commonVariables._cv_raceStatus == 3){
+					if(commonVariables._cv_raceStatus == (int)tmpRaceStatus.START || commonVariables._cv_raceStatus == (int)tmpRaceStatus.PLAYING){
 						//使用可能状態でアビリティキーの重複なし
 						if(_reloadTimer == 0 && _remaining > 0 && !_status._currentlyUsingAst[0] && !_status._currentlyUsingAst[1] && !_status._currentlyUsingAst[2]){
 							

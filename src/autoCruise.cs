@@ -110,14 +110,14 @@ public class autoCruise : MonoBehaviour {
 			_enebledAutocruise = true;
 		}
 
-		if (commonVariables._cv_raceStatus == 4) {
+		if (commonVariables._cv_raceStatus == (int)tmpRaceStatus.FINALLY) {
 			myRigid.isKinematic = true;
 			_sound._bstLoop.volume = 0f;
 			_sound._cuizeSnd.volume = 0f;
 			Destroy (this);
 		}
 
-		if (commonVariables._cv_raceStatus >= 2) {
+		if (commonVariables._cv_raceStatus >= (int)tmpRaceStatus.START) {
 			if (_currentPos == _nextPos) {
 				if (_currentPos == _maxPos) {
 					_lastTarget = _nextTarget;
@@ -170,7 +170,7 @@ public class autoCruise : MonoBehaviour {
 			}
 		}
 
-		if (commonVariables._cv_raceStatus >= 2 && _enebledAutocruise) {
+		if (commonVariables._cv_raceStatus >= (int)tmpRaceStatus.START && _enebledAutocruise) {
 			float _dst = Vector3.Distance (transform.position, _cruiseContainer._cruiseTargets [_currentPos].position);
 			float _radius = _dst / (_currentDist + _dst) + 0.3f;
 			if (_radius < 0f) {
@@ -463,7 +463,7 @@ public class autoCruise : MonoBehaviour {
 			}
 		}
 
-		if (commonVariables._cv_raceStatus == 4) {
+		if (commonVariables._cv_raceStatus == (int)tmpRaceStatus.FINALLY) {
 			_playerModelBase.transform.localRotation = Quaternion.identity;
 			commonVariables._returnTimer = 0f;
 		}
@@ -495,7 +495,7 @@ public class autoCruise : MonoBehaviour {
 	}
 
 	private void FixedUpdate () {
-		if (commonVariables._cv_raceStatus >= 2 && _enebledAutocruise) {
+		if (commonVariables._cv_raceStatus >= (int)tmpRaceStatus.START && _enebledAutocruise) {
 			if ( !_breakingMe ) {
 				// normal	ythrust
 				if (_yAxis >= -0.5f) {	

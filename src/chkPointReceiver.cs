@@ -16,7 +16,7 @@ public class chkPointReceiver : MonoBehaviour {
 		}
 
 		void Update () {
-				if (commonVariables._cv_raceStatus >= 2 && !_goal) {
+				if (commonVariables._cv_raceStatus >= (int)tmpRaceStatus.START && !_goal) {
 						_racingTime += Time.deltaTime;
 						if (_nextChkPoint != null) {
 								commonVariables._endDistance[_machineStatus._myNumber] = Vector3.Distance(transform.position, _nextChkPoint.transform.position);
@@ -26,7 +26,7 @@ public class chkPointReceiver : MonoBehaviour {
 
 		//checkpoints are triggers named chkPoint1 .. chkPointN, N on the goal line
 		void OnTriggerEnter (Collider col) {
-				if (_goal || commonVariables._cv_raceStatus < 2 || !col.name.StartsWith("chkPoint")) {
+				if (_goal || commonVariables._cv_raceStatus < (int)tmpRaceStatus.START || !col.name.StartsWith("chkPoint")) {
 						return;
 				}
 				int _k = int.Parse(col.name.Substring(8));
@@ -52,7 +52,7 @@ public class chkPointReceiver : MonoBehaviour {
 								commonVariables._timePlayer[_num, 0] = _racingTime;
 								if (_isMine) {
 										commonVariables._goalMe = true;
-										commonVariables._cv_raceStatus = 3;
+										commonVariables._cv_raceStatus = (int)tmpRaceStatus.PLAYING;
 								}
 						} else {
 								_currentLap++;

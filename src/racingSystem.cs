@@ -175,7 +175,7 @@ public class racingSystem : MonoBehaviour
     // Update is called once per frame
     void Update ()
     {
-				if(config._usingDebug && commonVariables._cv_raceStatus != 4)
+				if(config._usingDebug && commonVariables._cv_raceStatus != (int)tmpRaceStatus.FINALLY)
 				{
 						_dbgText.text = "Status: " + commonVariables._cv_raceStatus + " F.C: " + commonVariables._fleezeControl + "  NoP: " + GameObject.FindGameObjectsWithTag("Player").Length +  "  My name: " + PhotonNetwork.player.NickName
 										 + "\nP1t: " + commonVariables._timePlayer[0,0] + " P2t: " + commonVariables._timePlayer[1,0]; 
@@ -252,7 +252,7 @@ public class racingSystem : MonoBehaviour
 						case 1:
 								//レース実行待ち
 								break;
-						case 2:
+						case (int)tmpRaceStatus.START:
 								//レース中
 								
 								if(commonVariables._raceMode == 3)
@@ -261,7 +261,7 @@ public class racingSystem : MonoBehaviour
 								}
 
 								break;   
-						case 3:
+						case (int)tmpRaceStatus.PLAYING:
 								//ゴール処理とか。
 								if(!_endOnce)
 								{
@@ -269,7 +269,7 @@ public class racingSystem : MonoBehaviour
 										StartCoroutine("raceEndProcess");
 								}
 								break;
-						case 4:
+						case (int)tmpRaceStatus.FINALLY:
 								//result
 								//順位計算＆wp表彰
 								if(_endOnce)
@@ -935,7 +935,7 @@ public class racingSystem : MonoBehaviour
 
 	public void retryOfflineGp()
 	{
-			if(commonVariables._maxRaceCount != 1 && commonVariables._cv_raceStatus == 4)
+			if(commonVariables._maxRaceCount != 1 && commonVariables._cv_raceStatus == (int)tmpRaceStatus.FINALLY)
 			{
 					commonVariables._playerGpPoints[_ranks[0]] -= _gpPointNum[0];
 					commonVariables._playerGpPoints[_ranks[1]] -= _gpPointNum[1];

@@ -174,7 +174,7 @@ public class racingTutorial : MonoBehaviour {
 
 		private bool _enableActOnce = false;
 		void Update () {
-			if (commonVariables._showRacingTutorial && commonVariables._cv_raceStatus == 2) {
+			if (commonVariables._showRacingTutorial && commonVariables._cv_raceStatus == (int)tmpRaceStatus.START) {
 				commonVariables._showRacingTutorial = false;
 				Time.timeScale = 0f;
 				_confirmHelp[0].SetActive (true);
@@ -298,7 +298,7 @@ public class racingTutorial : MonoBehaviour {
 				}
 						
 				if(_movTex[num] != null){
-						_movPlace.mainTexture = (Texture)_movTex[num];
+						_movPlace.mainTexture = _movTex[num];
 						MovieTexture unityMovie = (MovieTexture)_movPlace.mainTexture;
 						unityMovie.loop = true;
 						unityMovie.Play ();

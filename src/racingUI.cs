@@ -38,14 +38,14 @@ public class racingUI : MonoBehaviour {
 						if (_timer >= 3f) {
 								_timer = 0f;
 								_countLabel.text = "GO!";
-								commonVariables._cv_raceStatus = 2;
+								commonVariables._cv_raceStatus = (int)tmpRaceStatus.START;
 						}
 				//close after my goal: goal -> result
-				} else if (commonVariables._cv_raceStatus == 3) {
+				} else if (commonVariables._cv_raceStatus == (int)tmpRaceStatus.PLAYING) {
 						_timer += Time.deltaTime;
 						if (_timer >= 5f) {
 								_timer = 0f;
-								commonVariables._cv_raceStatus = 4;
+								commonVariables._cv_raceStatus = (int)tmpRaceStatus.FINALLY;
 						}
 				}
 

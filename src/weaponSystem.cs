@@ -90,7 +90,7 @@ public class weaponSystem : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-		if(commonVariables._cv_raceStatus == 2 || commonVariables._cv_raceStatus == 3){
+		if(commonVariables._cv_raceStatus == (int)tmpRaceStatus.START || commonVariables._cv_raceStatus == (int)tmpRaceStatus.PLAYING){
 			if(commonVariables._currentPlace == 1){
 
 				if(_bladeProcess == 0){
