@@ -56,7 +56,7 @@ public class bombSystem : MonoBehaviour {
 	
 	private IEnumerator getMachines () {
 		//自キャラと他キャラのうち範囲内のいずれかを取得
-		_insideRadiusObj = new GameObject[6];
+		_insideRadiusObj = new GameObject[commonVariables._otherPlayers.Length + 1];
 		GameObject[] _machines = new GameObject[commonVariables._otherPlayers.Length + 1];
 		//自キャラ
 		_machines[0] = commonVariables._myPlayer;

@@ -9,7 +9,7 @@ public class CombatEffectsTests
 
 	[Fact]
 	public void aShotVanishesOnTheGroundAndItsBlastSlowsMachines () {
-		GameObject[] m = Game.duel(60f);
+		GameObject[] m = Game.duel(60f, 6);
 		GameObject shot = spawn("models/bullets/bullet02", new Vector3(300f, 0f, 30f));
 		shot.transform.rotation = Quaternion.LookRotation(Vector3.down, Vector3.forward);
 		bulletSystem b = shot.GetComponent<bulletSystem>();
@@ -33,6 +33,17 @@ public class CombatEffectsTests
 		Game.run("frames 10");
 		Assert.Equal(50f, m[0].GetComponent<Rigidbody>().velocity.z, 2);
 		Assert.Equal(50f, m[1].GetComponent<Rigidbody>().velocity.z, 2);
+
+		// in a six-machine race a blast that catches the last CPU and another slows both
+		Rigidbody last = commonVariables._otherPlayers[5].GetComponent<Rigidbody>();
+		Game.hold(last.gameObject, new Vector3(306f, 3f, 60f));
+		m[1].GetComponent<Rigidbody>().velocity = last.velocity = new Vector3(0f, 0f, 100f);
+		bs = spawn("effects/bomb", new Vector3(303f, 3f, 60f)).GetComponent<bombSystem>();
+		bs._bombForce = 0.5f;
+		bs._bombRadius = 10f;
+		Game.run("frames 10");
+		Assert.Equal(50f, m[1].GetComponent<Rigidbody>().velocity.z, 2);
+		Assert.Equal(50f, last.velocity.z, 2);
 
 		// a blast that moves no machine still explodes its mesh
 		bs = spawn("effects/bomb", new Vector3(300f, 3f, 30f)).GetComponent<bombSystem>();
